@@ -12,7 +12,7 @@ public class BrokenEnding : BaseEnding
 		yield return new WaitForSeconds(3f);
 
 		SceneLighting.StartDarkRoom(0.5f);
-		SceneLighting.ChangeScreenIntensity(0.05f, fadeInDuration: 0.5f);
+		SceneLighting.ChangeScreenIntensity(0.05f, time: 0.5f);
 
 		yield return new WaitForSeconds(0.5f);
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Corale.Colore.Core;
 using DG.Tweening;
 using Steamworks;
 using UnityEngine;
@@ -237,7 +236,7 @@ public class Game : MonoBehaviour
             CurrUseContext = new UseContext(pointer);
             CurrUseContext.Apply();
 
-            if (CurrUseContext.result == UseContext.Result.InvalidObject)
+            if (CurrUseContext.result == UseResult.InvalidObject)
             {
                 return;
             }

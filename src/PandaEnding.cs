@@ -24,10 +24,10 @@ public class PandaEnding : BaseEnding
 			fxRoot.SetActive(true);
 
 			SceneLighting.StartDarkRoom(0f);
-			SceneLighting.TweenFog(1f, new Color32(40, 61, 71, 1), fogEnd: 0.24f, delay: 0f);
-			SceneLighting.FadeIn(1f, 0f, null, ignoreRoomLighting: true);
+			SceneLighting.TweenFog(1f, new Color32(40, 61, 71, 1), density: 0.24f, delay: 0f);
+			SceneLighting.FadeIn(1f, 0f, null, changeColore: false);
 
-			Game.instance.ShakeCamera(maxMagnitude: 0.1f, noiseMagnitude: 0.1f);
+			Game.instance.ShakeCamera(duration: 1f, strength: 0.1f);
         });
 	}
 

@@ -28,8 +28,8 @@ public class PastEnding : BaseEnding
 			game.SetRoomFxActive(false);
 			effectsObject.SetActive(true);
 			SceneLighting.StartCampfire();
-			SceneLighting.FadeIn(0.5f, 0f, null, ignoreRoomLighting: true);
-			SceneLighting.TweenFog(2f, new Color(0.5f, 0.4f, 0.1f), fogEnd: 0.36f, delay: 0f);
+			SceneLighting.FadeIn(0.5f, 0f, null, changeColore: false);
+			SceneLighting.TweenFog(2f, new Color(0.5f, 0.4f, 0.1f), density: 0.36f, delay: 0f);
 		});
 	}
 

@@ -126,7 +126,7 @@ public class PoltergeistEnding : BaseEnding
 
         yield return new WaitForSeconds(0.25f);
 
-        SceneLighting.FadeOut(0f, Color.black, 0, makeGameInvisible: false);
+        SceneLighting.FadeOut(0f, Color.black, 0);
 
         ghost.gameObject.SetActive(false);
         fx.gameObject.SetActive(false);
@@ -134,7 +134,7 @@ public class PoltergeistEnding : BaseEnding
         yield return new WaitForSeconds(2f);
 
         SceneLighting.ResetLighting();
-        SceneLighting.FadeIn(0f, 0f, null, ignoreRoomLighting: true);
+        SceneLighting.FadeIn(0f, 0f, null, changeColore: false);
         game.SetRoomFxActive(true);
 
         // Counted from spawn, so the one-second delay and any paused time are included; staying

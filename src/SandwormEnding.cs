@@ -48,10 +48,10 @@ public class SandwormEnding : BaseEnding
 			sceneObjectToggler.HideScene();
 			fxRoot.SetActive(true);
 
-			SceneLighting.FadeIn(4f, 2f, null, ignoreRoomLighting: true);
+			SceneLighting.FadeIn(4f, 2f, null, changeColore: false);
 			ColorCorrection.SetLUT(colorCorrectionLUT, 1f, 0f, Ease.Linear, null);
 			// Fog tween starts after a 2 second delay, alongside the 4 second fade in.
-			SceneLighting.TweenFog(4f, new UnityEngine.Color32(11, 11, 4, 1), fogEnd:0.01f, delay: 2f);
+			SceneLighting.TweenFog(4f, new UnityEngine.Color32(11, 11, 4, 1), density: 0.01f, delay: 2f);
 		});
 	}
 

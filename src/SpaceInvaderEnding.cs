@@ -22,7 +22,7 @@ public class SpaceInvaderEnding : BaseEnding
 
 		yield return new WaitForSeconds(1.75f);
 
-		Game.instance.ShakeCamera(maxMagnitude: 1f, noiseMagnitude: 0.1f);
+		Game.instance.ShakeCamera(duration: 1f, strength: 1f);
 
 		// wait for the animation to end
 		yield return new WaitWhile(() => animator.GetCurrentAnimatorStateInfo(0).normalizedTime <= 1.0f);

@@ -335,7 +335,7 @@ public class WargamesEnding : BaseEnding {
 
     IEnumerator TakeTurns(int cellIndex) {
         // An occupied cell does nothing and leaves the player still waiting.
-        if (cells[cellIndex].CurrentState == WargamesCell.State.None) {
+        if (cells[cellIndex].CurrentState == WargamesCell.CellStates.None) {
             WaitingOnPlayer = false;
             PlayX(cellIndex);
             int[] game = GetGameState();

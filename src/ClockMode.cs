@@ -1,0 +1,6 @@
+public enum ClockMode
+{
+	Run,
+	Manual,
+	TimeTravel
+}

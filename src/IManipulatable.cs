@@ -1,0 +1,5 @@
+public interface IManipulatable
+{
+	void OnManipulateBegin();
+	void OnManipulateEnd();
+}

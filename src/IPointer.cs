@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IPointer
+{
+	RaycastHit RaycastHit { get; }
+	Holdable AttachedHoldable { get; }
+}

@@ -1,0 +1,63 @@
+using System;
+using UnityEngine;
+
+public class TenDigitKeypad : Widget
+{
+	private static readonly string[] values = { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9" };
+
+	/// <summary>
+	/// One collider per key, in the order 0 to 9.
+	/// </summary>
+	[SerializeField] private Collider[] keys;
+	/// <summary>
+	/// Hidden until RevealSpinners, and again after a restart.
+	/// </summary>
+	[SerializeField] private GameObject[] spinners;
+
+	protected override void Start()
+	{
+		base.Start();
+		SetSpinnersActive(false);
+	}
+
+	public override bool CanUse(UseContext context)
+	{
+		return Array.IndexOf(keys, context.hitCollider) >= 0;
+	}
+
+	public override bool CanBeUsedByHeld(UseContext useContext)
+	{
+		return false;
+	}
+
+	public override void Use(UseContext context)
+	{
+		int key = Array.IndexOf(keys, context.hitCollider);
+		if (key < 0)
+			return;
+
+		DefaultUseEffects();
+		Game.instance.OnButtonPress();
+		Game.instance.OnScreenInput(Game.ScreenInputMode.TenDigit, values[key]);
+	}
+
+	public void RevealSpinners()
+	{
+		SetSpinnersActive(true);
+	}
+
+	protected override void OnRestartBegin()
+	{
+		SetSpinnersActive(false);
+	}
+
+	private void SetSpinnersActive(bool active)
+	{
+		if (spinners == null)
+			return;
+		foreach (var spinner in spinners)
+		{
+			spinner.SetActive(active);
+		}
+	}
+}

@@ -1,0 +1,6 @@
+public enum UseResult
+{
+	None,
+	Used,
+	InvalidObject
+}

@@ -1,0 +1,10 @@
+public enum WidgetMode
+{
+	Unrevealed,
+	Revealing,
+	Revealed,
+	Locked,
+	Hidden,
+	HeldIdle,
+	HeldUseOnPoint
+}

@@ -1,0 +1,34 @@
+// Stand-in for Unity Standard Assets' Utility.FPSCounter (the asset package is not here): counts frames over
+// half-second periods of unscaled time and writes "NN FPS" into the Text beside it.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace UnityStandardAssets.Utility
+{
+	[RequireComponent(typeof(Text))]
+	public class FPSCounter : MonoBehaviour
+	{
+		const float fpsMeasurePeriod = 0.5f;
+		int frames;
+		float periodEnd;
+		Text text;
+
+		public int CurrentFps { get; private set; }
+
+		void Start()
+		{
+			periodEnd = Time.unscaledTime + fpsMeasurePeriod;
+			text = GetComponent<Text>();
+		}
+
+		void Update()
+		{
+			frames++;
+			if (Time.unscaledTime < periodEnd) return;
+			CurrentFps = Mathf.RoundToInt(frames / fpsMeasurePeriod);
+			frames = 0;
+			periodEnd += fpsMeasurePeriod;
+			if (text != null) text.text = CurrentFps + " FPS";
+		}
+	}
+}
