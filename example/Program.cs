@@ -165,12 +165,18 @@ namespace Example
 				var mode = c.GetType().GetProperty("mode", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 				if (mode != null) text += ", " + c.GetType().Name + " mode " + mode.GetValue(c);
 			}
-			var animator = go.GetComponent<Animator>();
+			var animator = go.GetComponent<Animator>() ?? go.GetComponentInChildren<Animator>();
 			if (animator != null)
 			{
 				object info = animator.GetCurrentAnimatorStateInfo(0);
 				var state = info.GetType().GetField("stateName", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(info);
 				if (state != null) text += ", animation " + state;
+			}
+			var game = go.GetComponent<Game>();
+			if (game != null)
+			{
+				text += ", game mode " + game.state.Mode + ", red button count " + game.state.redButtonCount;
+				if (game.widgetsStillRestarting.Count > 0) text += ", restarting " + string.Join(" ", game.widgetsStillRestarting.Select(w => w.name));
 			}
 			var screen = go.GetComponent<ScreenController>();
 			if (screen != null) text += ", screen \"" + screen.InputDisplayText + "\"";

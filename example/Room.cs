@@ -193,7 +193,6 @@ namespace Example
 			Keypad<RomanNumeralsPanel>("RomanNumerals", "I", "II", "III");
 			Keypad<RGBYPanel>("RGBYPanel", "R", "G", "Y", "B");
 			var ten = Keypad<TenDigitKeypad>("TenDigitKeypad", "0", "1", "2", "3", "4", "5", "6", "7", "8", "9");
-			Set(ten, "spinners", new[] { Obj("Spinner", ten.transform) });
 			Keypad<BinaryKeypad>("BinaryKeypad", "0", "1");
 			var green = Keypad<GreenButtonsPanel>("GreenButtons", "TL", "TR", "BL", "BR");
 			var keyhole = Key(green.gameObject, "Keyhole", 5, 4);
@@ -230,16 +229,10 @@ namespace Example
 			var wingsSlot = Key(wings.gameObject, "WingsSlot", 1, 2);
 			diamond.wingsSlot = Set(wingsSlot.AddComponent<SlotForHoldable>(), "holdableType", "Diamond");
 
-			for (int i = 0; i < 3; i++)
-			{
-				var wheel = Widget<WordWheelWidget>("WordWheel" + (i + 1), revealed: true);
-				if (i == 0)
-				{
-					Set(wheel, "isKeyHolder", true);
-					var key = Tool<Key>(wheel.transform, "KeyRest", null);
-					Set(wheel, "key", key);
-				}
-			}
+			Set(ten, "spinners", Enumerable.Range(1, 3).Select(i => Widget<WordWheelWidget>("WordWheel" + i)).ToArray());
+			var keyWheel = Get(ten, "spinners") as WordWheelWidget[];
+			Set(keyWheel[0], "isKeyHolder", true);
+			Set(keyWheel[0], "key", Tool<Key>(keyWheel[0].transform, "KeyRest", null));
 
 			var topDrawer = Widget<TopDrawer>("TopDrawer", revealed: true);
 			topDrawer.hammerPryPos = Obj("HammerPryPos", topDrawer.transform).transform;

@@ -10,15 +10,9 @@ public class TenDigitKeypad : Widget
 	/// </summary>
 	[SerializeField] private Collider[] keys;
 	/// <summary>
-	/// Hidden until RevealSpinners, and again after a restart.
+	/// The word wheels: revealed by RevealSpinners, closed again when the keypad restarts.
 	/// </summary>
-	[SerializeField] private GameObject[] spinners;
-
-	protected override void Start()
-	{
-		base.Start();
-		SetSpinnersActive(false);
-	}
+	[SerializeField] private WordWheelWidget[] spinners;
 
 	public override bool CanUse(UseContext context)
 	{
@@ -43,21 +37,17 @@ public class TenDigitKeypad : Widget
 
 	public void RevealSpinners()
 	{
-		SetSpinnersActive(true);
+		foreach (var spinner in spinners)
+			spinner.Reveal();
 	}
 
 	protected override void OnRestartBegin()
 	{
-		SetSpinnersActive(false);
-	}
-
-	private void SetSpinnersActive(bool active)
-	{
-		if (spinners == null)
-			return;
+		// Each wheel waits in its own restart until the keypad closes over it.
 		foreach (var spinner in spinners)
 		{
-			spinner.SetActive(active);
+			if (spinner.mode != WidgetMode.Unrevealed)
+				spinner.OnKeypadClosed();
 		}
 	}
 }

@@ -151,7 +151,7 @@ namespace UnityEngine
 
 		static bool IsSerialized(FieldInfo f)
 		{
-			if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+			if (f.IsInitOnly || f.IsLiteral || f.Attributes.HasFlag(FieldAttributes.NotSerialized)) return false;
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
 		}
 

@@ -78,7 +78,7 @@ namespace UnityEngine
             }
             string dir = Path.GetDirectoryName(Path.GetFullPath(FilePath));
             Directory.CreateDirectory(dir);
-            File.WriteAllText(FilePath, b.ToString(), Encoding.UTF8);
+            File.WriteAllText(FilePath, b.ToString());
         }
 
         static void Set(string key, object value) { Values[key] = value; Write(); }
