@@ -9,7 +9,7 @@ using static Example.Scene;
 
 namespace Example
 {
-	public static class Room
+	public static partial class Room
 	{
 		public static void Build()
 		{
@@ -157,120 +157,6 @@ namespace Example
 			Widget<CountDown>("CountDown", false);
 			Widget<NukeSwitch>("NukeSwitch");
 
-			var counter = Widget<Counter>("Counter", false);
-			Set(counter, "greyButtonCollider", Key(counter.gameObject, "GreyButton", 0, 2).GetComponent<Collider>());
-			Set(counter, "redButtonCollider", Key(counter.gameObject, "RedButton", 1, 2).GetComponent<Collider>());
-			Set(counter, "wheelXforms", new[] { "Ones", "Tens", "Hundreds" }.Select(n => Obj(n, counter.transform).transform).ToArray());
-			Set(counter, "speedDefinitions", new[]
-			{
-				new Counter.CounterSpeedInfo { NumbersPerSecond = 2, AnimatorSpeed = 1, SpeedSettingDuration = 2 },
-				new Counter.CounterSpeedInfo { NumbersPerSecond = 5, AnimatorSpeed = 2, SpeedSettingDuration = 2 },
-				new Counter.CounterSpeedInfo { NumbersPerSecond = 15, AnimatorSpeed = 4, SpeedSettingDuration = 2 },
-			});
-
-			var clock = Widget<Clock>("Clock", revealed: true);
-			foreach (var hand in new[] { "hourHand", "minuteHand", "secondHand" })
-			{
-				var h = Key(clock.gameObject, hand, Array.IndexOf(new[] { "hourHand", "minuteHand", "secondHand" }, hand), 3);
-				var handWidget = h.AddComponent<ClockHand>();
-				handWidget.startsRevealed = true;
-				h.AddComponent<SpinObject>().enabled = false;
-				Set(clock, hand, handWidget);
-			}
-			var clockPanel = Widget<ClockPanel>("ClockPanel", false);
-			foreach (var hand in new[] { "hourHand", "minuteHand", "secondHand" }) Set(clockPanel, hand, Obj(hand, clockPanel.transform).transform);
-			var punchcard = Widget<Punchcard>("Punchcard", false);
-			Set(clockPanel, "punchCard", punchcard);
-			Set(Place("ClockPanelScrews").AddComponent<WidgetScrewdriverTarget>(), "targetWidget", clockPanel).gameObject.AddComponent<BoxCollider>();
-
-			var passport = Widget<Passport>("Widget - Passport", false, true);
-			Set(passport, "approveCollider", Key(passport.gameObject, "Approve", 0, 2).GetComponent<Collider>());
-			Set(passport, "denyCollider", Key(passport.gameObject, "Deny", 1, 2).GetComponent<Collider>());
-			Set(passport, "passportRoot", Obj("PassportRoot", passport.transform).transform);
-			var stamp = Tool<Stamp>(passport.transform, "StampRest", null);
-			stamp.startsRevealed = true;
-
-			Keypad<RomanNumeralsPanel>("RomanNumerals", "I", "II", "III");
-			Keypad<RGBYPanel>("RGBYPanel", "R", "G", "Y", "B");
-			var ten = Keypad<TenDigitKeypad>("TenDigitKeypad", "0", "1", "2", "3", "4", "5", "6", "7", "8", "9");
-			Keypad<BinaryKeypad>("BinaryKeypad", "0", "1");
-			var green = Keypad<GreenButtonsPanel>("GreenButtons", "TL", "TR", "BL", "BR");
-			var keyhole = Key(green.gameObject, "Keyhole", 5, 4);
-			Set(green, "keyhole", keyhole);
-			Keypad<FourDigitKeypad>("FourDigitKeypad", "1", "2", "3", "4");
-			Keypad<PianoKeypad>("PianoKeypad", "L", "M", "R");
-			Keypad<TimeMachineKeypad>("TimeMachineKeypad", "Past", "Future");
-			var throwSwitch = Widget<ThrowSwitch>("ThrowSwitch", false);
-			Set(throwSwitch, "leftCollider", Key(throwSwitch.gameObject, "Left", 0, 2).GetComponent<Collider>());
-			Set(throwSwitch, "rightCollider", Key(throwSwitch.gameObject, "Right", 1, 2).GetComponent<Collider>());
-			var seven = Widget<SevenBySevenKeypad>("SevenBySeven", false);
-			var cells = Enumerable.Range(0, 49).Select(i => Key(seven.gameObject, "R" + (i / 7) + "C" + (i % 7), i, 7, 0.05f)).ToArray();
-			Set(seven, "buttons", cells.Select(c => c.GetComponent<Collider>()).ToArray());
-			Set(seven, "lights", cells.Select(c => (Renderer)c.AddComponent<MeshRenderer>()).ToArray());
-			var arrows = Widget<HiddenArrows>("HiddenArrows", false);
-			var arrowKeys = new[] { "Up", "Down", "Left", "Right" }.Select((n, i) => Key(arrows.gameObject, n, i)).ToArray();
-			Set(arrows, "buttons", arrowKeys.Select(k => k.GetComponent<Collider>()).ToArray());
-			Set(arrows, "buttonLights", arrowKeys.Select(k => (Renderer)k.AddComponent<MeshRenderer>()).ToArray());
-			Widget<FiveByFiveKeypad>("FiveByFive", false);
-			Widget<ThreeByFiveKeypad>("ThreeByFive", false);
-			Widget<FibonacciPanel>("FibonacciPanel", revealed: true);
-
-			var hammerDrawer = Widget<HammerDrawer>("HammerDrawer", false);
-			Tool<Hammer>(hammerDrawer.transform, "HammerRest", "Hammer", "Drawer");
-			var screwDrawer = Widget<ScrewdriverDrawer>("ScrewdriverDrawer", false);
-			Tool<Screwdriver>(screwDrawer.transform, "ScrewdriverRest", "Screwdriver", "Drawer");
-			var lightDrawer = Widget<BlackLightDrawer>("BlackLightDrawer", false);
-			Tool<BlackLight>(lightDrawer.transform, "BlackLightRest", "BlackLight", "Drawer");
-			var d4 = Widget<D4Drawer>("D4Drawer", false);
-			var diamond = Tool<Diamond>(d4.transform, "DiamondRest", null);
-
-			var wings = Widget<WingsPanel>("WingsPanel", false);
-			Set(wings, "buttonCollider", Key(wings.gameObject, "Button", 0, 2).GetComponent<Collider>());
-			var wingsSlot = Key(wings.gameObject, "WingsSlot", 1, 2);
-			diamond.wingsSlot = Set(wingsSlot.AddComponent<SlotForHoldable>(), "holdableType", "Diamond");
-
-			Set(ten, "spinners", Enumerable.Range(1, 3).Select(i => Widget<WordWheelWidget>("WordWheel" + i)).ToArray());
-			var keyWheel = Get(ten, "spinners") as WordWheelWidget[];
-			Set(keyWheel[0], "isKeyHolder", true);
-			Set(keyWheel[0], "key", Tool<Key>(keyWheel[0].transform, "KeyRest", null));
-
-			var topDrawer = Widget<TopDrawer>("TopDrawer", revealed: true);
-			topDrawer.hammerPryPos = Obj("HammerPryPos", topDrawer.transform).transform;
-			var hidden = Obj("HiddenDrawer", topDrawer.transform);
-			Set(topDrawer, "hiddenDrawer", hidden);
-			topDrawer.phoneKeys = "1234567890".Select((c, i) => Key(topDrawer.gameObject, "Key" + c, i, 3, 0.06f)).ToArray();
-			var coupler = Key(topDrawer.gameObject, "Coupler", 13, 3, 0.06f);
-			topDrawer.couplerSlot = Set(coupler.AddComponent<SlotForHoldable>(), "holdableType", "Receiver");
-			var receiver = Tool<Receiver>(hidden.transform, "Cradle", "Receiver");
-			Obj("Dtmf", receiver.transform).AddComponent<DtmfPlayer>();
-			Obj("MorseCodeBook", hidden.transform).AddComponent<MorseCodeBook>();
-			Obj("FloppyDisk", hidden.transform).AddComponent<FloppyDisk>();
-			topDrawer.phoneNumbers = new[]
-			{
-				new TopDrawer.PhoneNumberInfo { number = "8675309", subtitle = "Jenny? Who is this?", responeClip = Clip("jenny", 2) },
-				new TopDrawer.PhoneNumberInfo { number = "6529770", subtitle = "This is the sausage king.", responeClip = Clip("sausage", 2) },
-				new TopDrawer.PhoneNumberInfo { number = "5551234", isWargameEnding = true, responeClip = Clip("modem", 2) },
-			};
-			Key(topDrawer.gameObject, "HammerTarget", 14, 3, 0.06f).AddComponent<TopDrawerHammerTarget>();
-			Set(Key(topDrawer.gameObject, "CradleButton", 12, 3, 0.06f).AddComponent<TopDrawerPhoneCradleButton>(), "drawer", topDrawer);
-
-			var coffeePlatform = Widget<CoffeePlatform>("CoffeePlatform", false);
-			Tool<CoffeeCup>(coffeePlatform.transform, "CupRest", "CoffeeCup");
-			Widget<CoffeeButton>("CoffeeButton");
-			var trash = Place("TrashCan");
-			Box(trash);
-			Set(trash.AddComponent<TrashCan>(), "thrownAwayLocations", new[] { "In1", "In2", "In3" }.Select(n => Obj(n, trash.transform).transform).ToArray());
-			for (int i = 0; i < 3; i++)
-			{
-				var spot = Place("PaperballSpot" + (i + 1));
-				var ball = Obj("Paperball" + (i + 1), spot.transform);
-				Box(ball, 0.08f);
-				ball.AddComponent<AudioSource>();
-				ball.AddComponent<Paperball>();
-			}
-			var gasmaskSpot = Place("GasmaskSpot");
-			Box(Obj("Gasmask", gasmaskSpot.transform), 0.08f).gameObject.AddComponent<Gasmask>();
-
 			var hamster = Obj("Hamster", statics.transform);
 			hamster.AddComponent<Animator>();
 			hamster.AddComponent<AudioSource>();
@@ -285,45 +171,8 @@ namespace Example
 
 			var showcase = Obj("PosterShowcase");
 			Set(showcase.AddComponent<PosterShowcase>(), "meshRenderer", showcase.AddComponent<MeshRenderer>());
-		}
-
-		/// <summary>One EndingInfo per Ending: a prefab holding that ending's class, and its poster on the wall.</summary>
-		static void BuildEndings()
-		{
-			var endings = Obj("Endings").AddComponent<Endings>();
-			var wall = Obj("Wall");
-			foreach (Ending e in Enum.GetValues(typeof(Ending)))
-			{
-				if (e == Ending.None) continue;
-				var info = new EndingInfo { ending = e, music = Clip("music " + e, 30) };
-				var type = typeof(Game).Assembly.GetType(EndingClass(e));
-				var prefab = Prefab(e + "Ending");
-				info.prefab = (BaseEnding)prefab.AddComponent(type);
-				if (e == Ending.Peace) ((PeaceEnding)info.prefab).fxPrefab = Dialog("PeaceDialog", "Nothing happened. That is the best ending.");
-				if (e == Ending.LitterBug) Set(info.prefab, "dialogPrefab", Dialog("LitterbugDialog", "Thank you for tidying up."));
-				if (e != Ending.Coffee)
-				{
-					var poster = Place("Poster " + e, wall.transform);
-					poster.tag = "PosterSlot";
-					Box(poster, 0.2f);
-					var art = Obj("Art", poster.transform);
-					art.AddComponent<MeshRenderer>();
-					info.poster = poster.AddComponent<EndingPoster>();
-					Set(info.poster, "art", art);
-				}
-				endings.endingInfos.Add(info);
-			}
-		}
-
-		static string EndingClass(Ending e)
-		{
-			switch (e)
-			{
-				case Ending.Cthulhu: return "CthuluEnding";
-				case Ending.LitterBug: return "LitterbugEnding";
-				case Ending.OfficeSpace: return "OfficeSpace";
-				default: return e + "Ending";
-			}
+			BuildPuzzles();
+			BuildItems();
 		}
 	}
 }

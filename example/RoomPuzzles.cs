@@ -1,0 +1,80 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using static Example.Scene;
+
+namespace Example
+{
+	/// <summary>The puzzles: keypads and panels, the counter, the clock and its panel, the wings panel, the word wheels.</summary>
+	public static partial class Room
+	{
+		static void BuildPuzzles()
+		{
+			var counter = Widget<Counter>("Counter", false);
+			Set(counter, "greyButtonCollider", Key(counter.gameObject, "GreyButton", 0, 2).GetComponent<Collider>());
+			Set(counter, "redButtonCollider", Key(counter.gameObject, "RedButton", 1, 2).GetComponent<Collider>());
+			Set(counter, "wheelXforms", new[] { "Ones", "Tens", "Hundreds" }.Select(n => Obj(n, counter.transform).transform).ToArray());
+			Set(counter, "speedDefinitions", new[]
+			{
+				new Counter.CounterSpeedInfo { NumbersPerSecond = 2, AnimatorSpeed = 1, SpeedSettingDuration = 2 },
+				new Counter.CounterSpeedInfo { NumbersPerSecond = 5, AnimatorSpeed = 2, SpeedSettingDuration = 2 },
+				new Counter.CounterSpeedInfo { NumbersPerSecond = 15, AnimatorSpeed = 4, SpeedSettingDuration = 2 },
+			});
+
+			var clock = Widget<Clock>("Clock", revealed: true);
+			foreach (var hand in new[] { "hourHand", "minuteHand", "secondHand" })
+			{
+				var h = Key(clock.gameObject, hand, Array.IndexOf(new[] { "hourHand", "minuteHand", "secondHand" }, hand), 3);
+				var handWidget = h.AddComponent<ClockHand>();
+				handWidget.startsRevealed = true;
+				h.AddComponent<SpinObject>().enabled = false;
+				Set(clock, hand, handWidget);
+			}
+			var clockPanel = Widget<ClockPanel>("ClockPanel", false);
+			foreach (var hand in new[] { "hourHand", "minuteHand", "secondHand" }) Set(clockPanel, hand, Obj(hand, clockPanel.transform).transform);
+			var punchcard = Widget<Punchcard>("Punchcard", false);
+			Set(clockPanel, "punchCard", punchcard);
+			Set(Place("ClockPanelScrews").AddComponent<WidgetScrewdriverTarget>(), "targetWidget", clockPanel).gameObject.AddComponent<BoxCollider>();
+
+			Keypad<RomanNumeralsPanel>("RomanNumerals", "I", "II", "III");
+			Keypad<RGBYPanel>("RGBYPanel", "R", "G", "Y", "B");
+			var ten = Keypad<TenDigitKeypad>("TenDigitKeypad", "0", "1", "2", "3", "4", "5", "6", "7", "8", "9");
+			Keypad<BinaryKeypad>("BinaryKeypad", "0", "1");
+			var green = Keypad<GreenButtonsPanel>("GreenButtons", "TL", "TR", "BL", "BR");
+			var keyhole = Key(green.gameObject, "Keyhole", 5, 4);
+			Set(green, "keyhole", keyhole);
+			Keypad<FourDigitKeypad>("FourDigitKeypad", "1", "2", "3", "4");
+			Keypad<PianoKeypad>("PianoKeypad", "L", "M", "R");
+			Keypad<TimeMachineKeypad>("TimeMachineKeypad", "Past", "Future");
+			var throwSwitch = Widget<ThrowSwitch>("ThrowSwitch", false);
+			Set(throwSwitch, "leftCollider", Key(throwSwitch.gameObject, "Left", 0, 2).GetComponent<Collider>());
+			Set(throwSwitch, "rightCollider", Key(throwSwitch.gameObject, "Right", 1, 2).GetComponent<Collider>());
+			var seven = Widget<SevenBySevenKeypad>("SevenBySeven", false);
+			var cells = Enumerable.Range(0, 49).Select(i => Key(seven.gameObject, "R" + (i / 7) + "C" + (i % 7), i, 7, 0.05f)).ToArray();
+			Set(seven, "buttons", cells.Select(c => c.GetComponent<Collider>()).ToArray());
+			Set(seven, "lights", cells.Select(c => (Renderer)c.AddComponent<MeshRenderer>()).ToArray());
+			var arrows = Widget<HiddenArrows>("HiddenArrows", false);
+			var arrowKeys = new[] { "Up", "Down", "Left", "Right" }.Select((n, i) => Key(arrows.gameObject, n, i)).ToArray();
+			Set(arrows, "buttons", arrowKeys.Select(k => k.GetComponent<Collider>()).ToArray());
+			Set(arrows, "buttonLights", arrowKeys.Select(k => (Renderer)k.AddComponent<MeshRenderer>()).ToArray());
+			Widget<FiveByFiveKeypad>("FiveByFive", false);
+			Widget<ThreeByFiveKeypad>("ThreeByFive", false);
+			Widget<FibonacciPanel>("FibonacciPanel", revealed: true);
+
+			var d4 = Widget<D4Drawer>("D4Drawer", false);
+			var diamond = Tool<Diamond>(d4.transform, "DiamondRest", null);
+
+			var wings = Widget<WingsPanel>("WingsPanel", false);
+			Set(wings, "buttonCollider", Key(wings.gameObject, "Button", 0, 2).GetComponent<Collider>());
+			var wingsSlot = Key(wings.gameObject, "WingsSlot", 1, 2);
+			diamond.wingsSlot = Set(wingsSlot.AddComponent<SlotForHoldable>(), "holdableType", "Diamond");
+
+			Set(ten, "spinners", Enumerable.Range(1, 3).Select(i => Widget<WordWheelWidget>("WordWheel" + i)).ToArray());
+			var keyWheel = Get(ten, "spinners") as WordWheelWidget[];
+			Set(keyWheel[0], "isKeyHolder", true);
+			Set(keyWheel[0], "key", Tool<Key>(keyWheel[0].transform, "KeyRest", null));
+
+		}
+	}
+}
