@@ -173,6 +173,7 @@ namespace Example
 			Set(showcase.AddComponent<PosterShowcase>(), "meshRenderer", showcase.AddComponent<MeshRenderer>());
 			BuildPuzzles();
 			BuildItems();
+			BuildAmbient();
 		}
 	}
 }

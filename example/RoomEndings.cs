@@ -21,8 +21,8 @@ namespace Example
 				var type = typeof(Game).Assembly.GetType(EndingClass(e));
 				var prefab = Prefab(e + "Ending");
 				info.prefab = (BaseEnding)prefab.AddComponent(type);
-				if (e == Ending.Peace) ((PeaceEnding)info.prefab).fxPrefab = Dialog("PeaceDialog", "Nothing happened. That is the best ending.");
-				if (e == Ending.LitterBug) Set(info.prefab, "dialogPrefab", Dialog("LitterbugDialog", "Thank you for tidying up."));
+				WireEnding(e, info.prefab);
+				WireGameEnding(e, info.prefab);
 				if (e != Ending.Coffee)
 				{
 					var poster = Place("Poster " + e, wall.transform);
@@ -34,6 +34,21 @@ namespace Example
 					Set(info.poster, "art", art);
 				}
 				endings.endingInfos.Add(info);
+			}
+		}
+
+		/// <summary>Scene data of the endings that play out in the room (countdown endings, Nuke, Illuminati, Poltergeist,
+		/// StanleyParable, OfficeSpace, Peace, LitterBug): what their prefabs hold.</summary>
+		static void WireEnding(Ending e, BaseEnding prefab)
+		{
+			switch (e)
+			{
+				case Ending.Peace:
+					((PeaceEnding)prefab).fxPrefab = Dialog("PeaceDialog", "Nothing happened. That is the best ending.");
+					break;
+				case Ending.LitterBug:
+					Set(prefab, "dialogPrefab", Dialog("LitterbugDialog", "Thank you for tidying up."));
+					break;
 			}
 		}
 
