@@ -25,7 +25,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
 		static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
 		static readonly HashSet<MonoBehaviour> enabledNotified = new HashSet<MonoBehaviour>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		internal static int? pendingScene;
 		static bool loading;
 		static double fixedAccumulator;
@@ -35,7 +35,12 @@ namespace UnityEngine
 
 		/// <summary>A new object outside the scene: it and what is parented under it get no messages and are
 		/// never found by Find*; Instantiate of it gives an active scene copy.</summary>
-		public static GameObject CreatePrefab(string name) { return new GameObject(name) { isPrefabRoot = true }; }
+		public static GameObject CreatePrefab(string name)
+		{
+			var go = new GameObject(name) { isPrefabRoot = true };
+			HierarchyChanged();
+			return go;
+		}
 
 		/// <summary>Host call: an object of the scene by name or path (A/B), active or not.</summary>
 		public static GameObject FindInScene(string path)
@@ -74,7 +79,7 @@ namespace UnityEngine
 		{
 			Resetting?.Invoke();
 			foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
-			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); startQueue.Clear(); enabledNotified.Clear();
+			objects.Clear(); HierarchyChanged(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); startQueue.Clear(); enabledNotified.Clear(); touching.Clear();
 			pendingScene = null;
 			fixedAccumulator = 0;
 			Time.Reset();
@@ -97,6 +102,7 @@ namespace UnityEngine
 				fixedAccumulator -= Time.fixedDeltaTime;
 				Time.fixedTimeD += Time.fixedDeltaTime;
 				Broadcast("FixedUpdate");
+				ReportTriggers();
 				Resume(c => c.wait == Coroutine.Wait.FixedUpdate);
 			}
 			Broadcast("Update");
@@ -114,6 +120,35 @@ namespace UnityEngine
 				destroys.Remove(d);
 				if (d.Key) DestroyNow(d.Key);
 			}
+		}
+
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+		/// <summary>The physics step's triggers: when a trigger collider's bounds begin to overlap another collider, one of
+		/// the two on a Rigidbody (colliders of one body never meet), both objects' behaviours get OnTriggerEnter once.</summary>
+		static void ReportTriggers()
+		{
+			var colliders = FindAll(typeof(Collider)).Cast<Collider>().Where(c => c.enabled).ToList();
+			var bodies = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
+			var bounds = new Dictionary<Collider, Bounds>();
+			Bounds Of(Collider c) { if (!bounds.TryGetValue(c, out var b)) bounds[c] = b = c.bounds; return b; }
+			var now = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < colliders.Count; i++)
+			{
+				var a = colliders[i];
+				if (bodies[a] == null) continue;
+				for (int j = 0; j < colliders.Count; j++)
+				{
+					var b = colliders[j];
+					if (b == a || bodies[b] == bodies[a] || (bodies[b] != null && j < i) || !(a.isTrigger || b.isTrigger)) continue;
+					if (!a || !b || !a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy || !Of(a).Intersects(Of(b))) continue;
+					now.Add((a, b));
+					if (touching.Contains((a, b))) continue;
+					foreach (var mb in a.gameObject.components.OfType<MonoBehaviour>().ToList()) Call(mb, "OnTriggerEnter", b);
+					foreach (var mb in b.gameObject.components.OfType<MonoBehaviour>().ToList()) Call(mb, "OnTriggerEnter", a);
+				}
+			}
+			touching = now;
 		}
 
 		static bool Ready(Coroutine c)
@@ -172,17 +207,38 @@ namespace UnityEngine
 		static void Broadcast(string message)
 		{
 			var targets = new List<MonoBehaviour>();
-			foreach (var go in objects)
-				if (go.InScene && go.activeInHierarchy)
-					foreach (var c in go.components)
-						if (c is MonoBehaviour mb && mb.started && mb.enabledField && FindMethod(mb.GetType(), message) != null) targets.Add(mb);
+			foreach (var go in ActiveSceneObjects())
+				foreach (var c in go.components)
+					if (c is MonoBehaviour mb && mb.started && mb.enabledField && FindMethod(mb.GetType(), message) != null) targets.Add(mb);
 			foreach (var mb in targets)
 				if (mb && mb.isActiveAndEnabled) Call(mb, message);
 		}
 
+		static List<GameObject> activeCache;
+
+		/// <summary>Called on every change of the hierarchy or of an object's activity.</summary>
+		internal static void HierarchyChanged() { activeCache = null; }
+
+		/// <summary>The active scene objects, parents before their children (kept until the hierarchy changes).</summary>
+		internal static List<GameObject> ActiveSceneObjects()
+		{
+			if (activeCache != null) return activeCache;
+			var result = new List<GameObject>();
+			foreach (var go in objects)
+				if (go.transform.parent == null && !go.isPrefabRoot && go.activeSelf) AddActive(go, result);
+			return activeCache = result;
+		}
+
+		static void AddActive(GameObject go, List<GameObject> result)
+		{
+			result.Add(go);
+			foreach (var child in go.transform.children)
+				if (child.gameObject.activeSelf) AddActive(child.gameObject, result);
+		}
+
 		internal static MethodInfo FindMethod(Type type, string name)
 		{
-			var key = type.FullName + ":" + name;
+			var key = (type, name);
 			if (methods.TryGetValue(key, out var m)) return m;
 			for (var t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
@@ -206,14 +262,20 @@ namespace UnityEngine
 
 		internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(go => go.InScene).ToList(); }
 
-		internal static IEnumerable<Object> FindAll(Type type)
+		static readonly Dictionary<Type, Object[]> found = new Dictionary<Type, Object[]>();
+
+		/// <summary>The active scene objects or components of a type (kept until the scene changes).</summary>
+		internal static Object[] FindAll(Type type)
 		{
-			foreach (var go in SceneObjects())
+			if (activeCache == null) found.Clear();
+			if (found.TryGetValue(type, out var result)) return result;
+			var list = new List<Object>();
+			foreach (var go in ActiveSceneObjects())
 			{
-				if (!go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) yield return go;
-				foreach (var c in go.components.ToList()) if (type.IsInstanceOfType(c)) yield return c;
+				if (type.IsInstanceOfType(go)) list.Add(go);
+				foreach (var c in go.components) if (type.IsInstanceOfType(c)) list.Add(c);
 			}
+			return found[type] = list.ToArray();
 		}
 
 		// ---- activation -------------------------------------------------------------------------------------
@@ -311,6 +373,7 @@ namespace UnityEngine
 				}
 				foreach (var g in all) { g.destroyed = true; objects.Remove(g); }
 				go.transform.Detach();
+				HierarchyChanged();
 			}
 			else if (obj is Component comp)
 			{
@@ -322,6 +385,7 @@ namespace UnityEngine
 				}
 				comp.gameObject.components.Remove(comp);
 				comp.destroyed = true;
+				HierarchyChanged();
 			}
 			else obj.destroyed = true;
 		}

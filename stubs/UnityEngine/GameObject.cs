@@ -28,12 +28,14 @@ namespace UnityEngine
 			transformField = rect ? new RectTransform() : new Transform();
 			Attach(transformField);
 			EngineLoop.objects.Add(this);
+			EngineLoop.HierarchyChanged();
 		}
 
 		internal void Attach(Component c)
 		{
 			c.owner = this;
 			components.Add(c);
+			EngineLoop.HierarchyChanged();
 		}
 
 		public Transform transform { get { return transformField; } }
@@ -57,6 +59,7 @@ namespace UnityEngine
 			if (activeSelfField == value) return;
 			bool was = activeInHierarchy;
 			activeSelfField = value;
+			EngineLoop.HierarchyChanged();
 			if (was != activeInHierarchy) EngineLoop.OnHierarchyActiveChanged(this, activeInHierarchy);
 		}
 

@@ -60,11 +60,11 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
-		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
+		public static T[] FindObjectsOfType<T>() where T : Object { return EngineLoop.FindAll(typeof(T)).Where(o => o).Cast<T>().ToArray(); }
 
-		public static Object FindObjectOfType(Type type) { return EngineLoop.FindAll(type).FirstOrDefault(); }
+		public static Object FindObjectOfType(Type type) { return EngineLoop.FindAll(type).FirstOrDefault(o => o); }
 
-		public static Object[] FindObjectsOfType(Type type) { return EngineLoop.FindAll(type).ToArray(); }
+		public static Object[] FindObjectsOfType(Type type) { return (Object[])EngineLoop.FindAll(type).Clone(); }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
@@ -119,6 +119,7 @@ namespace UnityEngine
 			dst.tag = src.tag;
 			dst.layer = src.layer;
 			dst.activeSelfField = src.activeSelf;
+			EngineLoop.HierarchyChanged();
 			map[src] = dst;
 			var st = src.transform; var dt = dst.transform;
 			dt.CopyLocal(st);

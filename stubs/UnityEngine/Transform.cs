@@ -8,7 +8,7 @@ namespace UnityEngine
 	public class Transform : Component, IEnumerable
 	{
 		Transform parentField;
-		readonly List<Transform> children = new List<Transform>();
+		internal readonly List<Transform> children = new List<Transform>();
 		Vector3 localPos;
 		Quaternion localRot = Quaternion.identity;
 		Vector3 localScl = Vector3.one;
@@ -59,6 +59,7 @@ namespace UnityEngine
 			if (parentField != null) parentField.children.Remove(this);
 			parentField = p;
 			if (p != null) p.children.Add(this);
+			EngineLoop.HierarchyChanged();
 			if (worldPositionStays)
 			{
 				position = pos;
