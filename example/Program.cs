@@ -89,12 +89,16 @@ namespace Example
 			var col = go.GetComponent<Collider>() ?? go.GetComponentInChildren<Collider>(true);
 			var target = col != null ? col.transform.position : go.transform.position;
 			var cam = Camera.main.transform;
-			var dir = target - cam.position;
-			var yaw = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
-			var pitch = -Mathf.Atan2(dir.y, new Vector2(dir.x, dir.z).magnitude) * Mathf.Rad2Deg;
-			var rig = cam.parent;
-			rig.eulerAngles = new Vector3(0, yaw, rig.eulerAngles.z);
-			cam.localEulerAngles = new Vector3(pitch, 0, 0);
+			// Turning the head moves a camera that a shake left off its centre, so the aim is taken again from there.
+			for (int i = 0; i < 3; i++)
+			{
+				var dir = target - cam.position;
+				var yaw = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
+				var pitch = -Mathf.Atan2(dir.y, new Vector2(dir.x, dir.z).magnitude) * Mathf.Rad2Deg;
+				var rig = cam.parent;
+				rig.eulerAngles = new Vector3(0, yaw, rig.eulerAngles.z);
+				cam.localEulerAngles = new Vector3(pitch, 0, 0);
+			}
 			Frames(1);
 		}
 
@@ -131,12 +135,14 @@ namespace Example
 			var words = rest.Split(' ');
 			for (int n = words.Length - 1; n >= 1; n--)
 			{
-				var go = EngineLoop.FindInScene(string.Join(" ", words.Take(n)));
+				// A spawned object (an ending) also answers to its prefab's name.
+				var name = string.Join(" ", words.Take(n));
+				var go = EngineLoop.FindInScene(name) ?? EngineLoop.FindInScene(name + "(Clone)");
 				if (go == null) continue;
 				var args = words.Skip(n + 1).ToArray();
 				foreach (var c in go.GetComponents<Component>())
 				{
-					var m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+					var m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
 						.FirstOrDefault(x => x.Name == words[n] && x.GetParameters().Length == args.Length);
 					if (m == null) continue;
 					var values = m.GetParameters().Select((p, k) => Convert(args[k], p.ParameterType)).ToArray();
@@ -176,8 +182,19 @@ namespace Example
 			if (game != null)
 			{
 				text += ", game mode " + game.state.Mode + ", red button count " + game.state.redButtonCount;
+				if (game.IsPaused) text += ", paused";
 				if (game.widgetsStillRestarting.Count > 0) text += ", restarting " + string.Join(" ", game.widgetsStillRestarting.Select(w => w.name));
 			}
+			// The counter's digits (hundreds first), the clock's hands in degrees clockwise from twelve, a word wheel's face.
+			var counter = go.GetComponent<Counter>();
+			if (counter != null)
+				text += ", wheels " + string.Join(" ", ((Transform[])Scene.Get(counter, "wheelXforms")).Reverse().Select(w => Mathf.RoundToInt(w.localEulerAngles.z / 36) % 10));
+			var clock = go.GetComponent<Clock>();
+			if (clock != null)
+				text += ", hands " + string.Join(" ", new[] { clock.hourHand, clock.minuteHand, clock.secondHand }
+					.Select(h => h.transform.localRotation * Vector3.up).Select(up => Mathf.RoundToInt(MathEsc.WrapAngle360(Mathf.Atan2(-up.z, up.y) * Mathf.Rad2Deg)) % 360));
+			var wheel = go.GetComponent<WordWheelWidget>();
+			if (wheel != null) text += ", index " + wheel.index;
 			var screen = go.GetComponent<ScreenController>();
 			if (screen != null) text += ", screen \"" + screen.InputDisplayText + "\"";
 			foreach (var t in go.GetComponentsInChildren<UnityEngine.UI.Text>(true))

@@ -19,7 +19,7 @@ namespace Example
 			player.AddComponent<MouseControlPC>();
 			player.AddComponent<TouchControls>();
 			var cam = Obj("Main Camera", player.transform, "MainCamera");
-			cam.AddComponent<Camera>();
+			cam.AddComponent<Camera>().clearFlags = CameraClearFlags.SolidColor;
 			cam.AddComponent<ColorCorrection>();
 			var crosshair = Obj("Crosshair", cam.transform);
 			crosshair.AddComponent<MeshRenderer>();
@@ -163,7 +163,9 @@ namespace Example
 			Set(hamster.AddComponent<Hamster>(), "squeaks", new[] { Clip("squeak") });
 			Set(Widget<HamsterDoor>("HamsterDoor", revealed: true), "hamster", hamster.GetComponent<Hamster>());
 			var backup = Widget<BackupMachine>("BackupMachine", false, true);
-			Set(backup, "brokenState", Obj("Broken", backup.transform));
+			var broken = Obj("Broken", backup.transform);
+			broken.SetActive(false);
+			Set(backup, "brokenState", broken);
 			var illuminatiHolder = Obj("IlluminatiHolder", statics.transform);
 			var illuminati = Widget<IlluminatiButton>("IlluminatiButton");
 			illuminati.transform.SetParent(illuminatiHolder.transform, true);

@@ -22,10 +22,21 @@ namespace Example
 				new Counter.CounterSpeedInfo { NumbersPerSecond = 15, AnimatorSpeed = 4, SpeedSettingDuration = 2 },
 			});
 
+			// A hand turns about the world x axis (ClockHand drags it in world y/z), so the clock faces the player along x,
+			// high up, its three hands side by side; each hand's dial has marks 1-12 (Clock/hourHandDial/6) to drag it to.
 			var clock = Widget<Clock>("Clock", revealed: true);
-			foreach (var hand in new[] { "hourHand", "minuteHand", "secondHand" })
+			clock.transform.position = eye + new Vector3(2, 1.4f, 0);
+			clock.transform.rotation = Quaternion.identity;
+			var hands = new[] { "hourHand", "minuteHand", "secondHand" };
+			foreach (var hand in hands)
 			{
-				var h = Key(clock.gameObject, hand, Array.IndexOf(new[] { "hourHand", "minuteHand", "secondHand" }, hand), 3);
+				var h = Obj(hand, clock.transform);
+				h.transform.localPosition = new Vector3(0, 0, 0.3f - 0.3f * Array.IndexOf(hands, hand));
+				Box(h, 0.25f);
+				var dial = Obj(hand + "Dial", clock.transform);
+				dial.transform.localPosition = h.transform.localPosition;
+				for (int n = 1; n <= 12; n++)
+					Obj(n.ToString(), dial.transform).transform.localPosition = new Vector3(0, Mathf.Cos(n * 30 * Mathf.Deg2Rad), -Mathf.Sin(n * 30 * Mathf.Deg2Rad)) * 0.1f;
 				var handWidget = h.AddComponent<ClockHand>();
 				handWidget.startsRevealed = true;
 				h.AddComponent<SpinObject>().enabled = false;
@@ -34,11 +45,20 @@ namespace Example
 			var clockPanel = Widget<ClockPanel>("ClockPanel", false);
 			foreach (var hand in new[] { "hourHand", "minuteHand", "secondHand" }) Set(clockPanel, hand, Obj(hand, clockPanel.transform).transform);
 			var punchcard = Widget<Punchcard>("Punchcard", false);
+			// The holes, column by column: each shows its numeral when punched.
+			Set(punchcard, "holes", Enumerable.Range(0, 18).Select(i =>
+			{
+				var numeral = new string('I', i % 3 + 1);
+				var hole = Obj("Column" + (i / 3 + 1) + " " + numeral, punchcard.transform);
+				hole.AddComponent<Text>().text = numeral;
+				return hole;
+			}).ToArray());
 			Set(clockPanel, "punchCard", punchcard);
-			Set(Place("ClockPanelScrews").AddComponent<WidgetScrewdriverTarget>(), "targetWidget", clockPanel).gameObject.AddComponent<BoxCollider>();
+			Box(Set(Place("ClockPanelScrews").AddComponent<WidgetScrewdriverTarget>(), "targetWidget", clockPanel).gameObject);
 
 			Keypad<RomanNumeralsPanel>("RomanNumerals", "I", "II", "III");
-			Keypad<RGBYPanel>("RGBYPanel", "R", "G", "Y", "B");
+			var rgby = Keypad<RGBYPanel>("RGBYPanel", "R", "G", "Y", "B");
+			Box(Set(Place("RGBYPanelScrews").AddComponent<WidgetScrewdriverTarget>(), "targetWidget", rgby).gameObject);
 			var ten = Keypad<TenDigitKeypad>("TenDigitKeypad", "0", "1", "2", "3", "4", "5", "6", "7", "8", "9");
 			Keypad<BinaryKeypad>("BinaryKeypad", "0", "1");
 			var green = Keypad<GreenButtonsPanel>("GreenButtons", "TL", "TR", "BL", "BR");

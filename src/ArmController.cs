@@ -5,14 +5,13 @@ using UnityEngine;
 /// </summary>
 public class ArmController : MonoBehaviour
 {
-	[SerializeField] private Animator animator;
+	private Animator animator;
 
 	public string CurrentState { get; private set; }
 
 	void Awake()
 	{
-		if (animator == null)
-			animator = GetComponentInChildren<Animator>();
+		animator = GetComponentInChildren<Animator>();
 	}
 
 	public void SetState(string state)

@@ -13,12 +13,14 @@ public class BigRedButton : Widget
 	}
 
 	/// <summary>
-	/// Only the held hammer in the BloodyBaby ending, and only while that ending still takes button hits.
+	/// Only the held hammer: in play its first blow starts the BloodyBaby ending, then that ending takes the
+	/// button hits while it still wants them.
 	/// </summary>
 	public override bool CanBeUsedByHeld(UseContext useContext)
 	{
 		var ending = Game.instance.activeEnding as BloodyBabyEnding;
-		return useContext.held is Hammer && ending != null && ending.CanHitButton();
+		if (!(useContext.held is Hammer)) return false;
+		return ending != null ? ending.CanHitButton() : Game.instance.state.Mode == Game.Mode.Playing;
 	}
 
 	public override void Use(UseContext context)
@@ -35,11 +37,14 @@ public class BigRedButton : Widget
 	}
 
 	/// <summary>
-	/// A hammer blow in the BloodyBaby ending: the ending's clip for this hit plays before the hit is counted.
+	/// A hammer blow: in play it starts the BloodyBaby ending; in that ending the ending's clip for this hit plays
+	/// before the hit is counted.
 	/// </summary>
 	public void HitWithHammer()
 	{
 		var ending = Game.instance.activeEnding as BloodyBabyEnding;
+		if (ending == null && Game.instance.state.Mode == Game.Mode.Playing)
+			Game.instance.SetModeEnding(Ending.BloodyBaby);
 		if (ending == null || !ending.CanHitButton())
 			return;
 

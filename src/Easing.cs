@@ -1,4 +1,4 @@
-using UnityEngine;
+using System;
 
 public static class Easing
 {
@@ -9,14 +9,8 @@ public static class Easing
 	{
 		switch (type)
 		{
-			case EasingType.Step: return linearStep < 0.5f ? 0 : 1;
-			case EasingType.Linear: return linearStep;
-			case EasingType.Sine: return 1 - Mathf.Cos(linearStep * Mathf.PI / 2);
-			case EasingType.Quadratic: return Mathf.Pow(linearStep, 2);
-			case EasingType.Cubic: return Mathf.Pow(linearStep, 3);
-			case EasingType.Quartic: return Mathf.Pow(linearStep, 4);
-			case EasingType.Quintic: return Mathf.Pow(linearStep, 5);
+			case EasingType.Quadratic: return linearStep * linearStep;
 		}
-		return linearStep;
+		throw new ArgumentOutOfRangeException("type");
 	}
 }

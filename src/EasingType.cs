@@ -1,10 +1,4 @@
 public enum EasingType
 {
-	Step,
-	Linear,
-	Sine,
-	Quadratic,
-	Cubic,
-	Quartic,
-	Quintic
+	Quadratic
 }

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Hits whatever accepts it: the swing goes to the hit point (the drawer's pry point for the top
-/// drawer), then the target reacts. The clock breaks into manual mode, the top drawer is pried
-/// open to its coupler, anything else is used with the hammer in hand.
+/// drawer), then the target reacts. The clock breaks into manual mode, the shut top drawer is pried
+/// open (an open one gives up its coupler), anything else is used with the hammer in hand.
 /// </summary>
 public class Hammer : Tool
 {
@@ -31,6 +31,15 @@ public class Hammer : Tool
 		UseOnPoint(point, hit.normal, hitTrigger, () => Hit(context), true);
 	}
 
+	/// <summary>
+	/// In the BloodyBaby ending the hammer cannot be put down, so it stays in hand through that ending's restart.
+	/// </summary>
+	public override bool OnRestartScene()
+	{
+		if (IsHeld && Game.IsInEnding(Ending.BloodyBaby)) return false;
+		return base.OnRestartScene();
+	}
+
 	void Hit(UseContext context)
 	{
 		var target = context.target;
@@ -43,8 +52,14 @@ public class Hammer : Tool
 
 		PlayClip(hitClips != null && hitClips.Length > 0 ? Util.RandomElement(hitClips) : null);
 		if (target is TopDrawer || target is TopDrawerHammerTarget) {
+			// The hammer target pries the shut drawer open, once; an open drawer gives up its coupler.
+			var drawer = target.GetComponentInParent<TopDrawer>();
 			if (target is TopDrawerHammerTarget) target.Use(context);
-			target.GetComponentInParent<TopDrawer>().RevealCoupler();
+			if (drawer.mode == WidgetMode.Unrevealed) {
+				drawer.Reveal();
+			} else {
+				drawer.RevealCoupler();
+			}
 			return;
 		}
 		target.Use(context);

@@ -21,13 +21,12 @@ public class MouseControlPC : MonoBehaviour
 
 	void Update()
 	{
-		var cam = Camera.main;
-		if (!IsLookAllowed || cam == null)
-			return;
-
 		float dx = Input.GetAxis("Mouse X");
 		float dy = Input.GetAxis("Mouse Y");
-		if (dx == 0 && dy == 0)
+		if (!IsLookAllowed || dx == 0 && dy == 0)
+			return;
+		var cam = Camera.main;
+		if (cam == null)
 			return;
 
 		// LookSensitivity is a percentage; 100 turns one degree per axis unit.

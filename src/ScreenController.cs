@@ -65,7 +65,8 @@ public class ScreenController : Widget
 			StopCoroutine(endingAnimation);
 			endingAnimation = null;
 		}
-		if (animator)
+		// A screen put away (OfficeSpace) shows nothing and can run no coroutine.
+		if (animator && isActiveAndEnabled)
 		{
 			if (endingIndex < 0)
 				animator.Play("idle");

@@ -9,6 +9,26 @@ public class Stamp : Tool
 	[SerializeField] private string stampTrigger = "Stamp";
 	[SerializeField] private AudioClip stampClip;
 
+	/// <summary>
+	/// Taking up the stamp in play opens the passport, unless it is hidden, and starts the papers ending.
+	/// </summary>
+	protected override void OnPickUp()
+	{
+		var passport = FindObjectOfType<Passport>();
+		if (Game.instance.state.Mode != Game.Mode.Playing || !passport || passport.mode == WidgetMode.Locked) return;
+		if (passport.mode == WidgetMode.Unrevealed) passport.Reveal();
+		Game.instance.SetModeEnding(Ending.PapersPlease);
+	}
+
+	/// <summary>
+	/// The papers ending restarts the room as it starts, with the stamp in hand: it stays there.
+	/// </summary>
+	public override bool OnRestartScene()
+	{
+		if (IsHeld && Game.IsInEnding(Ending.PapersPlease)) return false;
+		return base.OnRestartScene();
+	}
+
 	public override bool CanBeUsedOnTarget(UseContext useContext)
 	{
 		return useContext.target is Passport || base.CanBeUsedOnTarget(useContext);

@@ -3,12 +3,11 @@ using UnityEngine;
 
 /// <summary>
 /// A holdable that is used on points: it moves there, plays its animator trigger, and comes back.
-/// Target is where it rests (its drawer slot unless another transform is set).
+/// Target is where it rests, the default position it goes back to.
 /// </summary>
 public abstract class Tool : Holdable
 {
 	public bool startsRevealed;
-	[SerializeField] private Transform target;
 	[SerializeField] private Vector3 focusLocalPos = new Vector3(0f, -0.05f, 0.4f);
 	[SerializeField] private string focusTrigger = "Use";
 	[SerializeField] private AudioClip failedCombineClip;
@@ -22,7 +21,7 @@ public abstract class Tool : Holdable
 	}
 
 	public Transform Target {
-		get { return target ? target : home; }
+		get { return home; }
 	}
 
 	protected override WidgetMode StartMode {

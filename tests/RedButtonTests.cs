@@ -12,7 +12,7 @@ public class RedButtonTests : RoomTest
 	{
 		SkipIntro();
 		Press(1);
-		Assert.Equal(WidgetMode.Locked, ModeOf<Passport>("Widget - Passport"));
+		Assert.Equal(WidgetMode.Locked, ModeOf<Passport>("Passport"));
 		Assert.Equal(WidgetMode.Revealing, ModeOf<NukeSwitch>("NukeSwitch"));
 		Assert.Equal(WidgetMode.Revealing, ModeOf<HiddenArrows>("HiddenArrows"));
 		host.Wait(1.5f);

@@ -1,5 +1,5 @@
 // Stand-in for Steamworks.NET's SteamUserStats (the Steam client is not here): achievements are kept in memory
-// for the life of the process and cleared by EngineLoop.Reset.
+// for the life of the process and cleared by EngineLoop.Reset; a new unlock is printed, as the client would show it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,7 +16,7 @@ namespace Steamworks
 		public static bool SetAchievement(string pchName)
 		{
 			if (string.IsNullOrEmpty(pchName)) return false;
-			achieved.Add(pchName);
+			if (achieved.Add(pchName)) Debug.Log("Achievement unlocked: " + pchName);
 			return true;
 		}
 

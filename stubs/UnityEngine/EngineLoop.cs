@@ -1,5 +1,6 @@
 // Stand-in for the engine's player loop (the engine is not here). The one non-engine entry point, for the host:
-// RunFrame runs one frame of a fixed 1/60 s step; CreatePrefab makes objects outside the scene; Reset wipes all.
+// RunFrame runs one frame of a fixed 1/60 s step (with the physics step's trigger overlaps); CreatePrefab makes
+// objects outside the scene; Reset wipes all.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -217,7 +218,7 @@ namespace UnityEngine
 		static List<GameObject> activeCache;
 
 		/// <summary>Called on every change of the hierarchy or of an object's activity.</summary>
-		internal static void HierarchyChanged() { activeCache = null; }
+		internal static void HierarchyChanged() { activeCache = null; found.Clear(); }
 
 		/// <summary>The active scene objects, parents before their children (kept until the hierarchy changes).</summary>
 		internal static List<GameObject> ActiveSceneObjects()
@@ -267,7 +268,6 @@ namespace UnityEngine
 		/// <summary>The active scene objects or components of a type (kept until the scene changes).</summary>
 		internal static Object[] FindAll(Type type)
 		{
-			if (activeCache == null) found.Clear();
 			if (found.TryGetValue(type, out var result)) return result;
 			var list = new List<Object>();
 			foreach (var go in ActiveSceneObjects())
