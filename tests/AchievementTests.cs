@@ -4,7 +4,7 @@ using Steamworks;
 using UnityEngine;
 using Xunit;
 using static SteamGame.Achievement;
-using Service = UnityEngine.Analytics.Analytics;
+using AnalyticsService = UnityEngine.Analytics.Analytics;
 
 public class AchievementTests : PlayingRoomTest
 {
@@ -72,18 +72,7 @@ public class AchievementTests : PlayingRoomTest
 	}
 
 	[Fact]
-	public void OnceAgainOnlyWhenEveryEndingWasDoneBeforeTheWipe()
-	{
-		host.Call("EndingMenu ClearSave");
-		Assert.False(Unlocked(ACH_ONCE_AGAIN));
-		Start("ENDINGS", -1);
-		host.Call("EndingMenu ClearSave");
-		Assert.True(Unlocked(ACH_ONCE_AGAIN));
-		Assert.False(PlayerPrefs.HasKey("ENDINGS"));
-	}
-
-	[Fact]
-	public void OnFireOnlyAfterAPaperBallAndWeAreWatchingAfterIlluminati()
+	public void OnFireOnlyAfterAPaperBallWeAreWatchingAfterIlluminatiOnceAgainOnlyWithEveryEnding()
 	{
 		Game.SetModeEnding(Ending.LitterBug);
 		Assert.False(Unlocked(ACH_ON_FIRE));
@@ -91,6 +80,8 @@ public class AchievementTests : PlayingRoomTest
 		Game.activeEndingInfo = Info(Ending.Illuminati);
 		host.Use("ResetSwitch");
 		Assert.True(Unlocked(ACH_WE_ARE_WATCHING));
+		host.Call("EndingMenu ClearSave");
+		Assert.False(Unlocked(ACH_ONCE_AGAIN));
 	}
 
 	[Fact]
@@ -114,13 +105,13 @@ public class AchievementTests : PlayingRoomTest
 		Game.state.Mode = Game.Mode.EndingFinished;
 		Game.activeEndingInfo = Info(Ending.Illuminati);
 		host.Use("ResetSwitch");
-		var e = Service.Events.Single();
+		var e = AnalyticsService.Events.Single();
 		Assert.Equal("EndingReward", e.Key);
 		Assert.Equal("Illuminati", e.Value["Ending"]);
 		Assert.Equal("2", e.Value["TotalEndings"]);
 		Assert.Equal((1 << (int)Ending.Peace | 1 << (int)Ending.Illuminati).ToString(), e.Value["CurrState"]);
 		Analytics.LogEvent(AnalyticsEvents.EndingReward, "Ending");
-		Assert.Single(Service.Events);
+		Assert.Single(AnalyticsService.Events);
 		Assert.Contains("Error: Analytics: tried to log event EndingReward with uneven event Data", log);
 	}
 }

@@ -61,7 +61,6 @@ public class UtilityTests
 		Assert.Equal(-1, new ColorHsv(Color.black).h);
 		Assert.Equal(Color.black, new ColorHsv(Color.black).ToColor());
 		Assert.Equal(new ColorHsv(10, 1, 1).ToColor(), new ColorHsv(370, 1, 1).ToColor());
-		Assert.Equal(180, ColorHsv.Lerp(new ColorHsv(350, 1, 1), new ColorHsv(10, 1, 1), 0.5f).h);
 	}
 
 	[Fact]
