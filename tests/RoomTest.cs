@@ -18,6 +18,7 @@ public abstract class RoomTest : IDisposable
 	{
 		PlayerPrefs.FilePath = prefs;
 		Application.logMessageReceived += Record;
+		UnityEngine.Random.InitState(1);
 		host = Host.Start();
 	}
 
