@@ -67,7 +67,6 @@ namespace InControl
 		}
 
 		public bool WasPressed { get { return IsPressed && !WasPressedBefore; } }
-		public bool WasReleased { get { return !IsPressed && WasPressedBefore; } }
 		public bool State { get { return IsPressed; } }
 		public float Value { get { return IsPressed ? 1f : 0f; } }
 	}

@@ -7,7 +7,6 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         int m_Samples, m_Channels, m_Frequency;
-        public int samples => m_Samples;
         public int channels => m_Channels;
         public int frequency => m_Frequency;
         public float length => m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f;
@@ -83,12 +82,6 @@ namespace UnityEngine
         public void Pause()
         {
             if (!paused && playing) { pausedAt = Time.time; paused = true; }
-        }
-        public void UnPause()
-        {
-            if (!paused) return;
-            startTime += Time.time - pausedAt;
-            paused = false;
         }
 
         // Like the engine: a temporary object at the position plays the clip and is destroyed when it is done.

@@ -15,9 +15,7 @@ namespace UnityEngine
         public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, aspect = 16f / 9f;
         public int pixelWidth = 1920, pixelHeight = 1080;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         public DepthTextureMode depthTextureMode;
-        public int cullingMask = -1;
 
         public static Camera main
         {
@@ -35,8 +33,5 @@ namespace UnityEngine
             Vector3 local = new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, 1f);
             return new Ray(transform.position, transform.TransformDirection(local));
         }
-
-        public Ray ScreenPointToRay(Vector3 position) =>
-            ViewportPointToRay(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
     }
 }

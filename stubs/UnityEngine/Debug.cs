@@ -23,7 +23,6 @@ namespace UnityEngine
 		public static void LogError(object message) { Write(LogType.Error, message, null); }
 		public static void LogError(object message, Object context) { Write(LogType.Error, message, context); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception, null); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
@@ -42,9 +41,5 @@ namespace UnityEngine
 
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return false; } }
-		public static int targetFrameRate { get; set; } = -1;
-		public static string persistentDataPath { get { return System.IO.Path.GetTempPath(); } }
-		public static void Quit() { }
 	}
 }

@@ -57,7 +57,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static bool IsPrefab(GameObject go) { return go.transform.root.gameObject.isPrefabRoot; }
 
 		/// <summary>Loads a registered scene at once (the game's own SceneManager.LoadScene waits for the next frame).</summary>
 		public static void LoadScene(int buildIndex)

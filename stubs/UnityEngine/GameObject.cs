@@ -131,7 +131,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{

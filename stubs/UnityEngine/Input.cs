@@ -31,10 +31,7 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return held.Any(k => !previous.Contains(k)); } }
 		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
-		public static Vector3 mousePosition { get { return new Vector3(960, 540, 0); } }
 		public static bool touchSupported { get { return false; } }
 		public static int touchCount { get { return 0; } }
 		public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds: no touches."); }

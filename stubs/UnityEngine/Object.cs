@@ -21,8 +21,6 @@ namespace UnityEngine
 			set { if (this is Component c && c.owner != null) c.owner.name = value; else objectName = value; }
 		}
 
-		public int GetInstanceID() { return instanceId; }
-
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public override int GetHashCode() { return instanceId; }

@@ -71,18 +71,11 @@ namespace UnityEngine
         }
 
         T Get<T>(string n, T d) => props.TryGetValue(n, out object v) && v is T t ? t : d;
-        public bool HasProperty(string name) => props.ContainsKey(name);
         public void SetFloat(string name, float value) => props[name] = value;
         public float GetFloat(string name) => Get(name, 0f);
         public void SetColor(string name, Color value) => props[name] = value;
-        public Color GetColor(string name) => Get(name, new Color(0f, 0f, 0f, 0f));
-        public void SetVector(string name, Vector4 value) => props[name] = (Color)value;
-        public Vector4 GetVector(string name) => Get(name, new Color(0f, 0f, 0f, 0f));
-        public void SetTexture(string name, Texture value) => props[name] = value;
-        public Texture GetTexture(string name) => Get<Texture>(name, null);
         // The main colour is white until set, as the engine's shaders declare it.
         public Color color { get { return Get("_Color", Color.white); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
     }
 
     public sealed class Shader : Object
@@ -103,11 +96,6 @@ namespace UnityEngine
         public static void SetGlobalFloat(string name, float value) => globals[name] = value;
         public static float GetGlobalFloat(string name) => Get<float>(name);
         public static void SetGlobalColor(string name, Color value) => globals[name] = value;
-        public static Color GetGlobalColor(string name) => Get<Color>(name);
-        public static void SetGlobalVector(string name, Vector4 value) => globals[name] = (Color)value;
-        public static Vector4 GetGlobalVector(string name) => Get<Color>(name);
-        public static void SetGlobalTexture(string name, Texture value) => globals[name] = value;
-        public static Texture GetGlobalTexture(string name) => Get<Texture>(name);
     }
 
     public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }

@@ -10,8 +10,6 @@ namespace UnityEngine
 
 		public static float time { get { return (float)timeD; } }
 		public static float unscaledTime { get { return (float)unscaledTimeD; } }
-		public static float realtimeSinceStartup { get { return (float)unscaledTimeD; } }
-		public static float fixedTime { get { return (float)fixedTimeD; } }
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = FrameStep;

@@ -10,7 +10,6 @@ namespace UnityEngine.EventSystems
     public abstract class BaseInputModule : UIBehaviour
     {
         // Called by an EventSystem once per frame; there is none here, so modules drive themselves.
-        public virtual void Process() { }
     }
 }
 
