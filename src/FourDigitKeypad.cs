@@ -1,33 +1,11 @@
-using System;
-using UnityEngine;
-
-public class FourDigitKeypad : Widget
+/// <summary>
+/// Keys in the order 1 to 4.
+/// </summary>
+public class FourDigitKeypad : ScreenInputPanel
 {
 	private static readonly string[] values = { "1", "2", "3", "4" };
 
-	/// <summary>
-	/// One collider per key, in the order 1, 2, 3, 4.
-	/// </summary>
-	[SerializeField] private Collider[] keys;
+	protected override Game.ScreenInputMode InputMode { get { return Game.ScreenInputMode.Panel1234; } }
 
-	public override bool CanUse(UseContext context)
-	{
-		return Array.IndexOf(keys, context.hitCollider) >= 0;
-	}
-
-	public override bool CanBeUsedByHeld(UseContext useContext)
-	{
-		return false;
-	}
-
-	public override void Use(UseContext context)
-	{
-		int key = Array.IndexOf(keys, context.hitCollider);
-		if (key < 0)
-			return;
-
-		DefaultUseEffects();
-		Game.instance.OnButtonPress();
-		Game.instance.OnScreenInput(Game.ScreenInputMode.Panel1234, values[key]);
-	}
+	protected override string[] Values { get { return values; } }
 }

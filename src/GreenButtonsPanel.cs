@@ -1,14 +1,13 @@
-using System;
 using UnityEngine;
 
-public class GreenButtonsPanel : Widget
+public class GreenButtonsPanel : ScreenInputPanel
 {
 	private static readonly string[] values = { "TL", "TR", "BL", "BR" };
 
-	/// <summary>
-	/// One collider per button, in the order top left, top right, bottom left, bottom right.
-	/// </summary>
-	[SerializeField] private Collider[] keys;
+	protected override Game.ScreenInputMode InputMode { get { return Game.ScreenInputMode.Green4Buttons; } }
+
+	protected override string[] Values { get { return values; } }
+
 	/// <summary>
 	/// Hidden until RevealKeyhole; the held key can be used on the panel only on a collider under it.
 	/// </summary>
@@ -22,26 +21,10 @@ public class GreenButtonsPanel : Widget
 		keyhole.SetActive(false);
 	}
 
-	public override bool CanUse(UseContext context)
-	{
-		return Array.IndexOf(keys, context.hitCollider) >= 0;
-	}
-
 	public override bool CanBeUsedByHeld(UseContext useContext)
 	{
 		return IsKeyholeRevealed && useContext.held is Key &&
 			useContext.hitCollider != null && useContext.hitCollider.transform.IsChildOf(keyhole.transform);
-	}
-
-	public override void Use(UseContext context)
-	{
-		int key = Array.IndexOf(keys, context.hitCollider);
-		if (key < 0)
-			return;
-
-		DefaultUseEffects();
-		Game.instance.OnButtonPress();
-		Game.instance.OnScreenInput(Game.ScreenInputMode.Green4Buttons, values[key]);
 	}
 
 	public void RevealKeyhole()

@@ -1,34 +1,19 @@
-using System;
-using UnityEngine;
-
-public class PianoKeypad : Widget
+/// <summary>
+/// Keys in the order left, middle, right.
+/// </summary>
+public class PianoKeypad : ScreenInputPanel
 {
 	private static readonly string[] values = { "L", "M", "R" };
 
-	/// <summary>
-	/// One collider per key, in the order left, middle, right.
-	/// </summary>
-	[SerializeField] private Collider[] keys;
+	protected override Game.ScreenInputMode InputMode { get { return Game.ScreenInputMode.PianoKeypad; } }
 
-	public override bool CanUse(UseContext context)
-	{
-		return Array.IndexOf(keys, context.hitCollider) >= 0;
-	}
-
-	public override bool CanBeUsedByHeld(UseContext useContext)
-	{
-		return false;
-	}
+	protected override string[] Values { get { return values; } }
 
 	/// <summary>
 	/// With one activate clip per key, each key plays its own note; otherwise a random activate clip plays.
 	/// </summary>
-	public override void Use(UseContext context)
+	protected override void PlayKeyEffects(int key)
 	{
-		int key = Array.IndexOf(keys, context.hitCollider);
-		if (key < 0)
-			return;
-
 		if (activateClips.Length == keys.Length && audioSource)
 		{
 			if (animator)
@@ -40,7 +25,5 @@ public class PianoKeypad : Widget
 		{
 			DefaultUseEffects();
 		}
-		Game.instance.OnButtonPress();
-		Game.instance.OnScreenInput(Game.ScreenInputMode.PianoKeypad, values[key]);
 	}
 }

@@ -1,37 +1,15 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
-public class TimeMachineKeypad : Widget
+public class TimeMachineKeypad : ScreenInputPanel
 {
 	private static readonly string[] values = { "0", "1" };
 
-	/// <summary>
-	/// One collider per key, in the order 0 (back in time), 1 (forwards in time).
-	/// </summary>
-	[SerializeField] private Collider[] keys;
+	protected override Game.ScreenInputMode InputMode { get { return Game.ScreenInputMode.TimeMachine; } }
+
+	protected override string[] Values { get { return values; } }
+
 	[SerializeField] private AudioClip timeTravelClip;
-
-	public override bool CanUse(UseContext context)
-	{
-		return Array.IndexOf(keys, context.hitCollider) >= 0;
-	}
-
-	public override bool CanBeUsedByHeld(UseContext useContext)
-	{
-		return false;
-	}
-
-	public override void Use(UseContext context)
-	{
-		int key = Array.IndexOf(keys, context.hitCollider);
-		if (key < 0)
-			return;
-
-		DefaultUseEffects();
-		Game.instance.OnButtonPress();
-		Game.instance.OnScreenInput(Game.ScreenInputMode.TimeMachine, values[key]);
-	}
 
 	/// <summary>
 	/// Plays the machine's forwards animation and ends when it has played through.
