@@ -34,6 +34,8 @@ namespace Example
 			var roomFx = Obj("RoomFX", null, "RoomFX");
 			Obj("BlacklightDecal", roomFx.transform, "BlacklightDecal").AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Decal"));
 
+			// The endings come before the game: their save is loaded when the game reads it in its Awake.
+			var endings = Obj("Endings").AddComponent<Endings>();
 			var game = Obj("Game");
 			game.AddComponent<AudioSource>();
 			var gameComponent = game.AddComponent<Game>();
@@ -59,7 +61,7 @@ namespace Example
 			gameComponent.screenWidget = screenController;
 
 			BuildWidgets(statics);
-			BuildEndings();
+			BuildEndings(endings);
 			Fill();
 		}
 

@@ -10,9 +10,8 @@ namespace Example
 	public static partial class Room
 	{
 		/// <summary>One EndingInfo per Ending: a prefab holding that ending's class, and its poster on the wall.</summary>
-		static void BuildEndings()
+		static void BuildEndings(Endings endings)
 		{
-			var endings = Obj("Endings").AddComponent<Endings>();
 			// The posters' wall: it shakes in the Poltergeist ending, and the HappyDemon ending's demons replace its wallpaper.
 			var wall = Obj("Wall", null, "PoltergeistSurface");
 			var wallpaper = Obj("Wallpaper", wall.transform).AddComponent<MeshRenderer>();

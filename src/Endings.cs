@@ -12,6 +12,14 @@ public class Endings : MonoBehaviour
 	// One entry per Ending value except None.
 	public List<EndingInfo> endingInfos = new List<EndingInfo>();
 
+	/// <summary>
+	/// The save is read as the room loads, so the game's Awake already sees the unlocked endings.
+	/// </summary>
+	private void Awake()
+	{
+		Load();
+	}
+
 	public EndingInfo Get(Ending ending)
 	{
 		foreach (var info in endingInfos)

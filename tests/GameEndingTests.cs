@@ -265,17 +265,11 @@ public class GameEndingTests : RoomTest
 	}
 
 	[Fact]
-	public void WithEveryOtherEndingTheRestartPlaysTheCoffeeDialogAndTheRedButtonTheCoffee()
+	public void WithEveryOtherEndingTheStartPlaysTheCoffeeDialogAndTheRedButtonTheCoffee()
 	{
 		PlayerPrefs.SetInt("ENDINGS", allButCoffee);
 		Restart();
 		Assert.True(Active("CoffeeDialog(Clone)"));
-		SkipIntro();
-		host.Use("BigRedButton");
-		host.Wait(2);
-		host.Use("ResetSwitch");
-		host.Wait(4);
-		Assert.Contains("Achievement unlocked: ACH_DECORATE_THE_ROOM", log);
 		SkipIntro();
 		host.Use("BigRedButton");
 		host.Wait(2);
