@@ -29,7 +29,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f, spatialBlend, panStereo, minDistance = 1f, maxDistance = 500f;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop, playOnAwake = true;
 
         bool playing, paused;
         float startTime, pausedAt, oneShotEnd = float.NegativeInfinity;

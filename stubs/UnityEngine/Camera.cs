@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Camera (the engine is not here): nothing is drawn. Camera.main is the first enabled camera
 // of an active scene object tagged "MainCamera"; rays go from the camera's position through a pinhole view of
-// `fieldOfView` (vertical) and `aspect`, on a screen of pixelWidth x pixelHeight.
+// `fieldOfView` (vertical) and `aspect`.
 using System;
 
 namespace UnityEngine
@@ -12,8 +12,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, aspect = 16f / 9f;
-        public int pixelWidth = 1920, pixelHeight = 1080;
+        public float fieldOfView = 60f, nearClipPlane = 0.3f, aspect = 16f / 9f;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public DepthTextureMode depthTextureMode;
 

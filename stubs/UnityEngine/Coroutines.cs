@@ -13,13 +13,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly double until;
-		public WaitForSecondsRealtime(float time) { until = Time.unscaledTimeD + time; }
-		public override bool keepWaiting { get { return Time.unscaledTimeD < until - 1e-6; } }
-	}
-
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
@@ -37,13 +30,6 @@ namespace UnityEngine
 		readonly Func<bool> predicate;
 		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
 		public override bool keepWaiting { get { return predicate(); } }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return !predicate(); } }
 	}
 
 	public sealed class Coroutine : YieldInstruction

@@ -25,10 +25,6 @@ namespace UnityEngine
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception, null); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
 	public static class Application

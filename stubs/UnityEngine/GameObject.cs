@@ -108,11 +108,6 @@ namespace UnityEngine
 			return result.ToArray();
 		}
 
-		public void SendMessage(string methodName)
-		{
-			foreach (var mb in components.OfType<MonoBehaviour>().ToList()) EngineLoop.Call(mb, methodName);
-		}
-
 		public static GameObject Find(string name)
 		{
 			var parts = name.Trim('/').Split('/');

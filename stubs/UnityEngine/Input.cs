@@ -28,9 +28,6 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !previous.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !held.Contains(key) && previous.Contains(key); }
-		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
 		public static bool touchSupported { get { return false; } }
 		public static int touchCount { get { return 0; } }

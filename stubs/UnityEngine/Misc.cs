@@ -47,7 +47,6 @@ namespace UnityEngine
     {
         // There are no asset files, so no path names a resource.
         public static Object Load(string path) => null;
-        public static T Load<T>(string path) where T : Object => null;
     }
 
     public static class SystemInfo

@@ -139,7 +139,7 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1f, drag, angularDrag = 0.05f;
+        public float mass = 1f;
         public bool isKinematic, useGravity = true;
 
         // A force applied for one physics step (ForceMode.Force); kinematic bodies take no forces.

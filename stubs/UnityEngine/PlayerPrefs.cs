@@ -92,7 +92,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) { if (Values.Remove(key)) Write(); }
-        public static void DeleteAll() { Values.Clear(); Write(); }
         // Every change is already on disk.
         public static void Save() => Write();
     }

@@ -9,7 +9,7 @@ namespace UnityEngine
 
     public class Light : Behaviour
     {
-        public float intensity = 1f, range = 10f, shadowStrength = 1f;
+        public float intensity = 1f, shadowStrength = 1f;
         public Color color = Color.white;
         public LightRenderMode renderMode;
     }

@@ -22,11 +22,5 @@ namespace UnityEngine.SceneManagement
 		public static Scene GetActiveScene() { return active; }
 
 		public static void LoadScene(int sceneBuildIndex) { EngineLoop.pendingScene = sceneBuildIndex; }
-
-		public static void LoadScene(string sceneName)
-		{
-			foreach (var pair in builders) if (pair.Value.Key == sceneName) { LoadScene(pair.Key); return; }
-			Debug.LogError("Scene '" + sceneName + "' couldn't be loaded: not registered.");
-		}
 	}
 }

@@ -122,14 +122,6 @@ namespace UnityEngine
 			if (relativeTo == Space.Self) localRot = localRot * q;
 			else rotation = q * rotation;
 		}
-
-		public void LookAt(Transform target) { LookAt(target.position); }
-
-		public void LookAt(Vector3 worldPosition)
-		{
-			var dir = worldPosition - position;
-			if (dir.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(dir, Vector3.up);
-		}
 	}
 
 	public class RectTransform : Transform

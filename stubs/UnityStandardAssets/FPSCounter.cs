@@ -13,8 +13,6 @@ namespace UnityStandardAssets.Utility
 		float periodEnd;
 		Text text;
 
-		public int CurrentFps { get; private set; }
-
 		void Start()
 		{
 			periodEnd = Time.unscaledTime + fpsMeasurePeriod;
@@ -25,10 +23,10 @@ namespace UnityStandardAssets.Utility
 		{
 			frames++;
 			if (Time.unscaledTime < periodEnd) return;
-			CurrentFps = Mathf.RoundToInt(frames / fpsMeasurePeriod);
+			int fps = Mathf.RoundToInt(frames / fpsMeasurePeriod);
 			frames = 0;
 			periodEnd += fpsMeasurePeriod;
-			if (text != null) text.text = CurrentFps + " FPS";
+			if (text != null) text.text = fps + " FPS";
 		}
 	}
 }
