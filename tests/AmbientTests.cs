@@ -50,7 +50,7 @@ public class AmbientTests : PlayingRoomTest
 		Assert.True(creaks.GetComponent<AudioSource>().isPlaying);
 		Assert.InRange(creaks.localPosition.magnitude, 0.0001f, 1);
 		var fan = Get<AudioSource>("Fan");
-		Assert.True(fan.isPlaying && !fan.playOnAwake && fan.pitch >= 0.9f && fan.pitch <= 1.1f && fan.volume >= 0.8f);
+		Assert.True(fan.isPlaying && !fan.playOnAwake && fan.pitch >= 0.9f && fan.pitch <= 1.1f && fan.pitch != 1f && fan.volume >= 0.8f && fan.volume < 1f);
 		var hum = Get<AudioSource>("AmbientHum");
 		Assert.Equal(0, Changes(() => hum.isPlaying, 2.4f));
 		Assert.InRange(Changes(() => hum.isPlaying, 6), 3, 7);

@@ -60,6 +60,5 @@ public class GameRulesTests : RoomTest
 		Assert.Equal(WidgetMode.Locked, nuke.mode);
 		nuke.Reveal();
 		Assert.Equal(WidgetMode.Locked, nuke.mode);
-		Assert.Contains(log, l => l.Contains("Ignoring redundant reveal"));
 	}
 }

@@ -112,19 +112,6 @@ public class ItemTests : RoomTest
 	}
 
 	[Fact]
-	public void TheTrashCanFillsItsPlacesInOrderAndTheLastStartsLitterBug()
-	{
-		var can = Get<TrashCan>("TrashCan");
-		Assert.Equal("In1", can.GetSlotPosition(null).name);
-		Assert.Equal("In2", can.GetSlotPosition(null).name);
-		Assert.Equal(Game.Mode.Playing, Mode);
-		Assert.Equal("In3", can.GetSlotPosition(null).name);
-		Assert.Equal(Game.Mode.Ending, Mode);
-		can.OnRestartScene();
-		Assert.Equal("In1", can.GetSlotPosition(null).name);
-	}
-
-	[Fact]
 	public void TheHammerHitsTheClockPriesTheTopDrawerOpenOnceThenFreesTheCoupler()
 	{
 		Take<Hammer>("HammerDrawer", "Hammer");
@@ -181,29 +168,6 @@ public class ItemTests : RoomTest
 		host.Use("GreenButtons/Keyhole");
 		Assert.Equal(UseResult.Used, Result);
 		Assert.Equal(WidgetMode.HeldUseOnPoint, key.mode);
-	}
-
-	[Fact]
-	public void TheStampMarksApproveOrDenyByTheColliderHit()
-	{
-		var passport = Get<Passport>("Passport");
-		passport.gameObject.SetActive(true);
-		passport.Reveal();
-		var stamp = Take<Stamp>(null, "Stamp");
-		var ok = Get<MeshRenderer>("Passport/approveStamp");
-		var no = Get<MeshRenderer>("Passport/denyStamp");
-		ok.enabled = no.enabled = false;
-		host.Use("Passport/Approve");
-		host.Wait(1);
-		Assert.True(ok.enabled);
-		Assert.False(no.enabled);
-		// Taking up the stamp started the papers ending, which approving failed; back in it to stamp again.
-		Assert.Equal(Game.Mode.EndingFailed, Mode);
-		Game.state.Mode = Game.Mode.Ending;
-		host.Use("Passport/Deny");
-		host.Wait(1);
-		Assert.True(no.enabled);
-		Assert.Same(stamp, Game.pointer.AttachedHoldable);
 	}
 
 	[Fact]

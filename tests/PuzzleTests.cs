@@ -282,7 +282,8 @@ public class PuzzleTests : RoomTest
 		while (clock.Seconds == seconds && DateTime.Now < until) host.Wait(0.2f);
 		var now = DateTime.Now.TimeOfDay;
 		Assert.NotEqual(seconds, clock.Seconds);
-		Assert.InRange(clock.Hours * 3600 - now.TotalSeconds, -2, 2);
+		// Within a day's wrap: -2..2 s, shifted to 0..4, also across midnight either way.
+		Assert.InRange((clock.Hours * 3600 - now.TotalSeconds + 86400 + 2) % 86400, 0, 4);
 		Assert.False(clock.hourHand.enabled);
 	}
 
