@@ -90,14 +90,17 @@ namespace Example
 			var target = col != null ? col.transform.position : go.transform.position;
 			var cam = Camera.main.transform;
 			// Turning the head moves a camera that a shake left off its centre, so the aim is taken again from there.
+			// The head's roll (the view upside down in YinYang) is kept: the camera's pitch, turned by the roll, must give
+			// the aim's height, and the yaw takes up the sideways part that the roll gives it.
+			var rig = cam.parent;
+			var roll = rig.eulerAngles.z * Mathf.Deg2Rad;
 			for (int i = 0; i < 3; i++)
 			{
-				var dir = target - cam.position;
-				var yaw = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
-				var pitch = -Mathf.Atan2(dir.y, new Vector2(dir.x, dir.z).magnitude) * Mathf.Rad2Deg;
-				var rig = cam.parent;
-				rig.eulerAngles = new Vector3(0, yaw, rig.eulerAngles.z);
-				cam.localEulerAngles = new Vector3(pitch, 0, 0);
+				var dir = (target - cam.position).normalized;
+				var pitch = (float)Math.Asin(Mathf.Clamp(-dir.y / Mathf.Cos(roll), -1, 1));
+				var yaw = Mathf.Atan2(dir.x, dir.z) - Mathf.Atan2(Mathf.Sin(roll) * Mathf.Sin(pitch), Mathf.Cos(pitch));
+				rig.eulerAngles = new Vector3(0, yaw * Mathf.Rad2Deg, rig.eulerAngles.z);
+				cam.localEulerAngles = new Vector3(pitch * Mathf.Rad2Deg, 0, 0);
 			}
 			Frames(1);
 		}

@@ -34,8 +34,6 @@ namespace Example
 			var roomFx = Obj("RoomFX", null, "RoomFX");
 			Obj("BlacklightDecal", roomFx.transform, "BlacklightDecal").AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Decal"));
 
-			// The endings come before the game: their save is loaded when the game reads it in its Awake.
-			var endings = Obj("Endings").AddComponent<Endings>();
 			var game = Obj("Game");
 			game.AddComponent<AudioSource>();
 			var gameComponent = game.AddComponent<Game>();
@@ -61,7 +59,7 @@ namespace Example
 			gameComponent.screenWidget = screenController;
 
 			BuildWidgets(statics);
-			BuildEndings(endings);
+			BuildEndings();
 			Fill();
 		}
 
@@ -152,7 +150,10 @@ namespace Example
 		{
 			var red = Widget<BigRedButton>("BigRedButton", revealed: true);
 			red.tag = "Animated Button";
-			Set(red, "cracks", new[] { "Crack1", "Crack2", "Crack3" }.Select(n => Obj(n, red.transform)).ToArray());
+			// The cracks are hidden until the BloodyBaby ending's hits show them.
+			var cracks = new[] { "Crack1", "Crack2", "Crack3" }.Select(n => Obj(n, red.transform)).ToArray();
+			foreach (var crack in cracks) crack.SetActive(false);
+			Set(red, "cracks", cracks);
 			Widget<ResetSwitch>("ResetSwitch", revealed: true).gameObject.AddComponent<MeshRenderer>();
 			var door = Widget<Door>("Door", false);
 			Obj("Arm", door.transform).AddComponent<ArmController>().gameObject.AddComponent<Animator>();

@@ -10,8 +10,9 @@ namespace Example
 	public static partial class Room
 	{
 		/// <summary>One EndingInfo per Ending: a prefab holding that ending's class, and its poster on the wall.</summary>
-		static void BuildEndings(Endings endings)
+		static void BuildEndings()
 		{
+			var endings = Obj("Endings").AddComponent<Endings>();
 			// The posters' wall: it shakes in the Poltergeist ending, and the HappyDemon ending's demons replace its wallpaper.
 			var wall = Obj("Wall", null, "PoltergeistSurface");
 			var wallpaper = Obj("Wallpaper", wall.transform).AddComponent<MeshRenderer>();
@@ -25,7 +26,8 @@ namespace Example
 				info.prefab = (BaseEnding)prefab.AddComponent(type);
 				WireEnding(e, info.prefab);
 				WireGameEnding(e, info.prefab);
-				if (e != Ending.Coffee)
+				// Coffee has no poster, nor has the parable, which never finishes and so is never rewarded.
+				if (e != Ending.Coffee && e != Ending.StanleyParable)
 				{
 					var poster = Place("Poster " + e, wall.transform);
 					poster.tag = "PosterSlot";
@@ -84,6 +86,10 @@ namespace Example
 					var fxRoot = Obj("FX", root);
 					var water = Obj("Water", fxRoot.transform);
 					water.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Water"));
+					// The rising water is clipped to the room's volume.
+					var mask = water.AddComponent<ClipVolumeMask>();
+					mask.min = new Vector3(-3, 0, -3);
+					mask.max = new Vector3(3, 3, 3);
 					Set(prefab, "fxRoot", fxRoot);
 					Set(prefab, "waterPlane", water.transform);
 					break;

@@ -50,6 +50,10 @@ namespace Example
 			var streak = Obj("TimerStreak", root).AddComponent<MeshRenderer>();
 			streak.sharedMaterial = new Material(Shader.Find("Streak"));
 			Set(prefab, "timerStreak", streak);
+			// Blood streaks bleed in down the room's walls: their shared material's transition is tweened in.
+			var blood = Obj("Bloodstreaks", root).AddComponent<MeshRenderer>();
+			blood.sharedMaterial = new Material(Shader.Find("Bloodstreak"));
+			Set(blood.gameObject.AddComponent<Bloodstreaks>(), "bloodstreakMaterial", blood.sharedMaterial);
 			var spawn = Obj("BabySpawn", root).transform;
 			spawn.localPosition = new Vector3(0, 1f, 1.2f);
 			Set(prefab, "babySpawnPoint", spawn);

@@ -28,8 +28,8 @@ namespace Example
 			stamp.startsRevealed = true;
 
 			// Shut until the hammer pries it open at its hammer target, which takes the hammer once; then the target's
-			// collider is the drawer's own (the coupler comes out). The phone keys sit on a small-scale phone, so a
-			// pressed key dips half a unit of it (1 cm).
+			// collider is the drawer's own (the coupler comes only from the RYYB code). The phone keys sit on a
+			// small-scale phone, so a pressed key dips half a unit of it (1 cm).
 			var topDrawer = Widget<TopDrawer>("TopDrawer", false);
 			topDrawer.hammerPryPos = Obj("HammerPryPos", topDrawer.transform).transform;
 			Key(topDrawer.gameObject, "HammerTarget", 0, 10, 0.06f).AddComponent<TopDrawerHammerTarget>();

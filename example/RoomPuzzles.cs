@@ -90,8 +90,18 @@ namespace Example
 			var wingsSlot = Key(wings.gameObject, "WingsSlot", 1, 2);
 			diamond.wingsSlot = Set(wingsSlot.AddComponent<SlotForHoldable>(), "holdableType", "Diamond");
 
-			Set(ten, "spinners", Enumerable.Range(1, 3).Select(i => Widget<WordWheelWidget>("WordWheel" + i)).ToArray());
-			var keyWheel = Get(ten, "spinners") as WordWheelWidget[];
+			// Each wheel spins its animated child (a spin and the reveal turn the animator's object), so the key beside it
+			// stays in view. The wheels spell the word at these places (their labels are blank art); the first holds the key.
+			var keyWheel = Enumerable.Range(1, 3).Select(i =>
+			{
+				var wheel = Place("WordWheel" + i);
+				Obj("Wheel", wheel.transform).AddComponent<Animator>();
+				wheel.AddComponent<AudioSource>();
+				Box(wheel);
+				return wheel.AddComponent<WordWheelWidget>();
+			}).ToArray();
+			Set(ten, "spinners", keyWheel);
+			Set(ten, "word", new[] { 3, 1, 4 });
 			Set(keyWheel[0], "isKeyHolder", true);
 			Set(keyWheel[0], "key", Tool<Key>(keyWheel[0].transform, "KeyRest", null));
 

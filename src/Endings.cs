@@ -12,14 +12,6 @@ public class Endings : MonoBehaviour
 	// One entry per Ending value except None.
 	public List<EndingInfo> endingInfos = new List<EndingInfo>();
 
-	/// <summary>
-	/// The save is read as the room loads, so the game's Awake already sees the unlocked endings.
-	/// </summary>
-	private void Awake()
-	{
-		Load();
-	}
-
 	public EndingInfo Get(Ending ending)
 	{
 		foreach (var info in endingInfos)
@@ -103,13 +95,23 @@ public class Endings : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The coffee ending comes once every other ending is unlocked and it is not.
+	/// The parable never finishes, so it is never rewarded nor unlocked: the counts leave it out.
+	/// </summary>
+	private static bool IsCounted(EndingInfo info)
+	{
+		return info.ending != Ending.StanleyParable;
+	}
+
+	/// <summary>
+	/// The coffee ending comes once every other counted ending is unlocked and it is not.
 	/// </summary>
 	public bool ShouldDoCoffeeEnding()
 	{
 		bool hasCoffee = false;
 		foreach (var info in endingInfos)
 		{
+			if (!IsCounted(info))
+				continue;
 			if (info.ending == Ending.Coffee)
 			{
 				if (info.isUnlocked)
@@ -129,7 +131,7 @@ public class Endings : MonoBehaviour
 		int count = 0;
 		foreach (var info in endingInfos)
 		{
-			if (info.isUnlocked)
+			if (info.isUnlocked && IsCounted(info))
 				count++;
 		}
 		return count;
@@ -137,7 +139,13 @@ public class Endings : MonoBehaviour
 
 	public int GetEndingsCount()
 	{
-		return endingInfos.Count;
+		int count = 0;
+		foreach (var info in endingInfos)
+		{
+			if (IsCounted(info))
+				count++;
+		}
+		return count;
 	}
 
 	/// <summary>

@@ -136,8 +136,8 @@ public class Game : MonoBehaviour
         instance = this;
 
         endings = FindObjectOfType<Endings>();
-        // The coffee-ending flag is computed in Awake, before Intro loads the endings save. It is
-        // recomputed in SetModePlaying after every restart.
+        // The coffee-ending flag is computed in Awake, and again in Intro once the endings save is
+        // loaded. It is recomputed in SetModePlaying after every restart.
         state = new State {IsCoffeeEndingReady = endings.ShouldDoCoffeeEnding() || forceCoffeeEnding};
 
         PosterShowcase = FindObjectOfType<PosterShowcase>();
@@ -217,8 +217,8 @@ public class Game : MonoBehaviour
         }
 
         // Quick reset puts back any held object first, then acts as if the reset switch were used,
-        // passing null as the user.
-        if (Input.IsNewQuickResetButtonDown)
+        // passing null as the user. Like the switch itself, it does nothing during the ending reward.
+        if (Input.IsNewQuickResetButtonDown && state.Mode != Mode.EndingReward)
         {
             if (pointer.AttachedHoldable != null)
                 pointer.AttachedHoldable.PutBack();
@@ -403,6 +403,7 @@ public class Game : MonoBehaviour
         // skipIntroInEditor can skip it.
         bool shouldDoIntro = !endingsLoaded && !(skipIntroInEditor && Application.isEditor);
         bool triggerCoffeeDialog = endings.ShouldDoCoffeeEnding() || forceCoffeeEnding;
+        state.IsCoffeeEndingReady = triggerCoffeeDialog;
 
         if (shouldDoIntro || triggerCoffeeDialog)
         {

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Hits whatever accepts it: the swing goes to the hit point (the drawer's pry point for the top
 /// drawer), then the target reacts. The clock breaks into manual mode, the shut top drawer is pried
-/// open (an open one gives up its coupler), anything else is used with the hammer in hand.
+/// open at its hammer target (as a screwdriver opens a widget at its screwdriver target), anything
+/// else is used with the hammer in hand.
 /// </summary>
 public class Hammer : Tool
 {
@@ -52,14 +53,11 @@ public class Hammer : Tool
 
 		PlayClip(hitClips != null && hitClips.Length > 0 ? Util.RandomElement(hitClips) : null);
 		if (target is TopDrawer || target is TopDrawerHammerTarget) {
-			// The hammer target pries the shut drawer open, once; an open drawer gives up its coupler.
+			// A widget that is not revealed takes no held item, so the shut drawer is reached at its
+			// hammer target. The open drawer only takes the blow.
 			var drawer = target.GetComponentInParent<TopDrawer>();
 			if (target is TopDrawerHammerTarget) target.Use(context);
-			if (drawer.mode == WidgetMode.Unrevealed) {
-				drawer.Reveal();
-			} else {
-				drawer.RevealCoupler();
-			}
+			if (drawer.mode == WidgetMode.Unrevealed) drawer.Reveal();
 			return;
 		}
 		target.Use(context);

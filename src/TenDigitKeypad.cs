@@ -13,6 +13,36 @@ public class TenDigitKeypad : ScreenInputPanel
 	/// </summary>
 	[SerializeField] private WordWheelWidget[] spinners;
 
+	/// <summary>
+	/// The place (0-9) at which each wheel spells the word, in the order of the spinners.
+	/// </summary>
+	[SerializeField] private int[] word;
+
+	private bool isKeyRevealed;
+
+	/// <summary>
+	/// Once every wheel is revealed and stands at its place of the word, the wheel that holds the key
+	/// reveals it, once a run: a restart closes the wheels, and their next reveal starts a new run.
+	/// </summary>
+	private void Update()
+	{
+		bool atWord = true;
+		for (int i = 0; i < spinners.Length; i++)
+		{
+			if (spinners[i].mode == WidgetMode.Unrevealed)
+				isKeyRevealed = false;
+			atWord &= spinners[i].mode == WidgetMode.Revealed && spinners[i].index == word[i];
+		}
+		if (!atWord || isKeyRevealed)
+			return;
+		isKeyRevealed = true;
+		foreach (var spinner in spinners)
+		{
+			if (spinner.IsKeyHolder)
+				spinner.RevealKey();
+		}
+	}
+
 	public void RevealSpinners()
 	{
 		foreach (var spinner in spinners)

@@ -10,6 +10,7 @@ public class WordWheelWidget : Widget {
 	private bool isKeyRevealed;
 	[SerializeField]
 	private bool isKeyHolder;
+	public bool IsKeyHolder { get { return isKeyHolder; } }
 	[SerializeField]
 	private Key key;
 	[SerializeField]

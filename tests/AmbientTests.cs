@@ -151,30 +151,6 @@ public class AmbientTests : PlayingRoomTest
 	}
 
 	[Fact]
-	public void EndingEffectsBuiltAlone()
-	{
-		var eyes = new GameObject("Eyes");
-		var ghost = Made<NecroGhost>(("eyes", eyes));
-		Assert.False(eyes.activeSelf);
-		ghost.ShowEyes();
-		Assert.True(eyes.activeSelf);
-		var blood = new Material(Shader.Find("Blood"));
-		blood.SetFloat("_TransitionLerp", 0.7f);
-		Made<Bloodstreaks>(("bloodstreakMaterial", blood), ("bleedDelay", 0.5f), ("bleedTime", 0.5f));
-		Assert.Equal(0, blood.GetFloat("_TransitionLerp"));
-		var future = Made<MeshRenderer>();
-		future.sharedMaterial = new Material(Shader.Find("Standard"));
-		future.gameObject.AddComponent<FutureFX>();
-		var mask = Made<ClipVolumeMask>();
-		mask.gameObject.AddComponent<MeshRenderer>().sharedMaterial = blood;
-		mask.max = new Vector3(1, 2, 3);
-		host.Wait(2.1f);
-		Assert.Equal(1, blood.GetFloat("_TransitionLerp"));
-		Assert.Equal(new Color(0.55f, 0.55f, 0.55f), future.sharedMaterial.color);
-		Assert.Equal(3, blood.GetFloat("_MaxZ"));
-	}
-
-	[Fact]
 	public void ContinueTextChainsItsCrawlersAndShowsTheirMeshes()
 	{
 		var first = Made<TextCrawler>(("text", new GameObject().AddComponent<Text>()));

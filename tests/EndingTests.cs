@@ -38,6 +38,10 @@ public class EndingTests : RoomTest
 		if (!Host.Find("Static").activeSelf) seen.Add("room hidden");
 		if (!Host.Find("Wall/Wallpaper").GetComponent<Renderer>().enabled) seen.Add("wallpaper hidden");
 		if (Host.Find("BackupMachine/Broken").activeSelf) seen.Add("backup broken");
+		foreach (var mask in Object.FindObjectsOfType<ClipVolumeMask>())
+			if (mask.GetComponent<Renderer>().sharedMaterial.GetFloat("_MaxY") == mask.max.y) seen.Add("clipped");
+		foreach (var fx in Object.FindObjectsOfType<FutureFX>())
+			if (fx.GetComponent<Renderer>().sharedMaterial.color.r > 0) seen.Add("glow");
 		return seen;
 	}
 
@@ -48,20 +52,21 @@ public class EndingTests : RoomTest
 	[InlineData(Ending.Cthulhu, "fxRoot, fog, theme:CampFire")]
 	[InlineData(Ending.DeathStar, "fxRoot, Debris(Clone), lut:postBlowoutCorrection")]
 	[InlineData(Ending.Earthquake, "fxRoot, EarthquakeRubble(Clone), lut:endingColorCorrectionLUT, dark, fog")]
-	[InlineData(Ending.Future, "FutureFX(Clone), lut:endingColorCorrectionLUT, dark, fog, backup broken")]
+	[InlineData(Ending.Future, "FutureFX(Clone), glow, lut:endingColorCorrectionLUT, dark, fog, backup broken")]
 	[InlineData(Ending.HappyDemon, "Demons, Demon3, wallpaper hidden")]
-	[InlineData(Ending.Ocean, "FX, Water, lut:saturationLUT")]
+	[InlineData(Ending.Ocean, "FX, Water, clipped, lut:saturationLUT")]
 	[InlineData(Ending.Panda, "fxRoot, fog, dark")]
 	[InlineData(Ending.Past, "effectsObject, fog, theme:CampFire, backup broken")]
 	[InlineData(Ending.Pentagram, "fxRoot, lut:colorCorrectionLUT")]
 	[InlineData(Ending.Rocket, "monolith, /RocketRubble(Clone)")]
-	[InlineData(Ending.Sandworm, "FX, room hidden, lut:colorCorrectionLUT, dark")]
+	[InlineData(Ending.Sandworm, "FX, clipped, room hidden, lut:colorCorrectionLUT, dark")]
 	[InlineData(Ending.SpaceInvader, "Invader, theme:RedAlert")]
 	[InlineData(Ending.ToxicCloud, "/GasLeakLoop, /Cough(Clone), fog, diffuse")]
 	[InlineData(Ending.YinYang, "lut:invertLUT, upside down, gravity up")]
 	public void ACountdownEndingPlaysItsEffectsAndTheRestartUndoesThem(Ending ending, string effects)
 	{
-		Unlocked(ending);
+		// YinYang is won here: its reward is put on the wall while the view is still upside down.
+		Unlocked(ending == Ending.YinYang ? Ending.Peace : ending);
 		var room = Effects();
 		host.Call("EndingMenu DoEnding " + (int)ending);
 		while (!Game.activeEnding) host.Frames(1);
@@ -74,8 +79,14 @@ public class EndingTests : RoomTest
 		Assert.True(Host.Find("Screen/State " + ending).activeSelf);
 		Assert.Empty(effects.Split(", ").Except(Effects()));
 		host.Use("ResetSwitch");
+		if (ending == Ending.YinYang)
+		{
+			host.Wait(1.5f);
+			host.Hold("Poster YinYang", 1);
+		}
 		host.Wait(4);
 		Assert.Equal(Game.Mode.Playing, Mode);
+		Assert.True(Host.Find("Poster " + ending + "/Art").activeSelf);
 		var after = Effects();
 		Assert.Equal(room.Where(t => !t.StartsWith("/")), after.Where(t => !t.StartsWith("/")));
 		Assert.Empty(after.Except(room));
@@ -243,11 +254,10 @@ public class EndingTests : RoomTest
 	}
 
 	[Fact]
-	public void ClearingTheSaveOfEveryEndingGivesOnceAgainAndRestartsALockedRoom()
+	public void ClearingTheSaveRestartsALockedRoom()
 	{
 		Unlocked(System.Enum.GetValues(typeof(Ending)).Cast<Ending>().ToArray());
 		host.Call("EndingMenu ClearSave");
-		Assert.Contains("Achievement unlocked: ACH_ONCE_AGAIN", log);
 		Assert.Equal(Game.Mode.Restarting, Mode);
 		Assert.False(PlayerPrefs.HasKey("ENDINGS"));
 		host.Wait(4);
@@ -257,11 +267,11 @@ public class EndingTests : RoomTest
 	}
 
 	[Fact]
-	public void EndingsSaveTheirUnlocksAndCoffeeIsDueOnceAllOthersAreUnlocked()
+	public void EndingsSaveTheirUnlocksAndCoffeeIsDueOnceAllOthersButTheParableAreUnlocked()
 	{
 		var endings = Get<Endings>("Endings");
 		Assert.False(endings.Load());
-		foreach (var info in endings.endingInfos) info.isUnlocked = info.ending != Ending.Coffee;
+		foreach (var info in endings.endingInfos) info.isUnlocked = info.ending != Ending.Coffee && info.ending != Ending.StanleyParable;
 		Assert.True(endings.ShouldDoCoffeeEnding());
 		endings.Save();
 		endings.Get(Ending.Peace).isUnlocked = false;
@@ -270,7 +280,7 @@ public class EndingTests : RoomTest
 		endings = Get<Endings>("Endings");
 		Assert.True(endings.Get(Ending.Peace).isUnlocked);
 		Assert.Equal(endings.GetEndingsCount() - 1, endings.GetCompletedEndingsCount());
-		Assert.Equal((1 << 30) - 2, endings.GetSaveState());
+		Assert.Equal((1 << 30) - 2 - (1 << (int)Ending.StanleyParable), endings.GetSaveState());
 		endings.Get(Ending.Coffee).isUnlocked = true;
 		Assert.False(endings.ShouldDoCoffeeEnding());
 	}

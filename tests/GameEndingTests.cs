@@ -13,6 +13,8 @@ public class GameEndingTests : RoomTest
 	/// <summary>A hammer blow, with the time the swing takes.</summary>
 	void Hit(string name) { host.Use(name); host.Wait(1); }
 
+	static Material Streaks { get { return Host.Find("Bloodstreaks").GetComponent<Renderer>().sharedMaterial; } }
+
 	void StartBloodyBaby()
 	{
 		SkipIntro();
@@ -20,6 +22,7 @@ public class GameEndingTests : RoomTest
 		host.Wait(2);
 		Hit("BigRedButton");
 		Assert.Contains("Ending: BloodyBaby", log);
+		Assert.Equal(0, Streaks.GetFloat("_TransitionLerp"));
 		for (int i = 1; i <= 3; i++)
 		{
 			Assert.False(Active("BabySpawn/Baby(Clone)"));
@@ -51,6 +54,7 @@ public class GameEndingTests : RoomTest
 			Hit("BabySpawn");
 		}
 		Assert.Equal(WidgetMode.Revealed, Game.hammerWidget.mode);
+		Assert.Equal(1, Streaks.GetFloat("_TransitionLerp"));
 		host.Wait(7);
 		Assert.Contains("Ending finished", log);
 		RestartThroughReward(Ending.BloodyBaby);
@@ -241,7 +245,8 @@ public class GameEndingTests : RoomTest
 		Assert.Null(EngineLoop.FindInScene("AirRaidSiren(Clone)"));
 	}
 
-	const int allButCoffee = (1 << (int)Ending.Coffee) - 2;
+	/// <summary>Every ending but Coffee that play can unlock (the parable never finishes).</summary>
+	const int allButCoffee = ((1 << (int)Ending.Coffee) - 2) & ~(1 << (int)Ending.StanleyParable);
 
 	void DrinkAndRestart()
 	{
@@ -274,7 +279,25 @@ public class GameEndingTests : RoomTest
 		host.Use("BigRedButton");
 		host.Wait(2);
 		Assert.Contains("Ending: Coffee", log);
-		host.Wait(4);
+	}
+
+	[Fact]
+	public void TheLastEndingWonBringsTheCoffeeWhoseRewardBringsTheCoffeeButtonAndOnceAgain()
+	{
+		PlayerPrefs.SetInt("ENDINGS", allButCoffee & ~(1 << (int)Ending.Broken));
+		Restart();
+		host.Frames(2);
+		for (int i = 0; i < 20; i++) host.Use("BigRedButton");
+		host.Wait(5);
+		host.Use("ResetSwitch");
+		host.Wait(2);
+		host.Hold("Poster Broken", 1);
+		host.Wait(5);
+		Assert.True(Active("CoffeeDialog(Clone)"));
+		SkipIntro();
+		host.Use("BigRedButton");
+		host.Wait(6);
+		Assert.Contains("Ending: Coffee", log);
 		Assert.Contains("Code", Host.Show("CreditsScreen(Clone)"));
 		DrinkAndRestart();
 		Assert.True(Active("CoffeeButton"));
@@ -282,6 +305,8 @@ public class GameEndingTests : RoomTest
 		host.Wait(1);
 		Assert.Equal(Game.Mode.Ending, Mode);
 		Assert.True(Active("CreditsScreen(Clone)"));
+		host.Call("EndingMenu ClearSave");
+		Assert.Contains("Achievement unlocked: ACH_ONCE_AGAIN", log);
 	}
 
 	[Fact]

@@ -112,7 +112,7 @@ public class ItemTests : RoomTest
 	}
 
 	[Fact]
-	public void TheHammerHitsTheClockPriesTheTopDrawerOpenOnceThenFreesTheCoupler()
+	public void TheHammerHitsTheClockAndPriesTheTopDrawerOpenOnce()
 	{
 		Take<Hammer>("HammerDrawer", "Hammer");
 		host.Use("Clock");
@@ -131,7 +131,7 @@ public class ItemTests : RoomTest
 		host.Use("TopDrawer");
 		Assert.Same(drawer, Game.CurrUseContext.target);
 		host.Wait(2);
-		Assert.Equal("Reset", drawer.GetRestartState());
+		Assert.Equal("No_Coupler_Rest", drawer.GetRestartState());
 		AssertNoErrors();
 	}
 
@@ -149,25 +149,43 @@ public class ItemTests : RoomTest
 		Assert.True(screwdriver.IsIdle);
 	}
 
-	[Fact]
-	public void TheKeyGoesBackToItsWheelAndTurnsInTheRevealedKeyhole()
+	void Spin(string wheel, int steps)
 	{
-		// Nothing in play reveals the key (WordWheelWidget.RevealKey has no caller): revealed here.
-		Get<WordWheelWidget>("WordWheel1").Reveal();
-		Get<Key>("Key").Reveal();
-		var key = Take<Key>(null, "Key");
+		for (int i = 0; i < steps; i++) { host.Use(wheel); host.Wait(0.3f); }
+	}
+
+	[Fact]
+	public void WheelsAtTheWordRevealTheKeyThatGoesBackToItsWheelAndTurnsInTheKeyhole()
+	{
+		Get<Widget>("TenDigitKeypad").Reveal();
+		host.Wait(1.5f);
+		foreach (var digit in "2001") host.Use("TenDigitKeypad/" + digit);
+		host.Wait(1.5f);
+		var key = Get<Key>("Key");
+		Spin("WordWheel1", 3);
+		Spin("WordWheel2", 2);
+		Spin("WordWheel3", 4);
+		Assert.Equal(WidgetMode.Unrevealed, key.mode);
+		Spin("WordWheel2", 9);
+		Assert.Equal(WidgetMode.Revealed, key.mode);
+		Take<Key>(null, "Key");
 		host.Use("WordWheel1");
 		Assert.Equal(UseResult.Used, Result);
 		Assert.Null(Game.pointer.AttachedHoldable);
 		host.Wait(0.5f);
 		Assert.Equal("KeyRest", key.transform.parent.name);
-		var green = Get<GreenButtonsPanel>("GreenButtons");
-		green.Reveal();
-		green.RevealKeyhole();
+		Get<Widget>("GreenButtons").Reveal();
+		Get<Widget>("RGBYPanel").Reveal();
+		host.Wait(1.5f);
+		foreach (var colour in "YYYY") host.Use("RGBYPanel/" + colour);
 		Take<Key>(null, "Key");
 		host.Use("GreenButtons/Keyhole");
 		Assert.Equal(UseResult.Used, Result);
 		Assert.Equal(WidgetMode.HeldUseOnPoint, key.mode);
+		host.Wait(1);
+		host.Key("reset");
+		host.Wait(5);
+		Assert.Equal(WidgetMode.Unrevealed, key.mode);
 	}
 
 	[Fact]

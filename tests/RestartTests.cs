@@ -53,6 +53,7 @@ public class RestartTests : RoomTest
 		Assert.True(Game.PosterShowcase.gameObject.activeSelf);
 		host.Look("BigRedButton");
 		host.Hold("BigRedButton", 1);
+		host.Key("reset");
 		Assert.Equal(Game.Mode.EndingReward, Mode);
 		host.Hold("Poster Broken", 1);
 		host.Wait(4);

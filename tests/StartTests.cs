@@ -11,6 +11,7 @@ public class StartTests : RoomTest
 	public void FirstRunPlaysTheIntroWithTheDoorOpenThenPlays()
 	{
 		Assert.Equal(Game.Mode.Intro, Mode);
+		Assert.All(new[] { 1, 2, 3 }, i => Assert.False(Host.Find("BigRedButton/Crack" + i).activeSelf));
 		host.Wait(3);
 		Assert.Contains("animation Open", DoorState);
 		SkipIntro();
