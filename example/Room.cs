@@ -86,7 +86,7 @@ namespace Example
 				t.AmbientColor = ambient;
 				var light = Obj(name + " Light", t.transform);
 				light.AddComponent<Light>();
-				Set(light.AddComponent<LightingThemeDynamicLight>(), "_serializedIntensity", 1f);
+				light.AddComponent<LightingThemeDynamicLight>();
 				return t;
 			}
 			var overhead = Theme("Overhead", new Color(0.3f, 0.3f, 0.3f));

@@ -367,7 +367,7 @@ public struct ArrayRegion
 		{
 			dir.x = -1;
 			offset = -1;
-			count = Mathf.Min(count, pos.x);
+			count = Mathf.Min(count, pos.x + 1);
 		}
 		else if (dir.y > 0)
 		{
@@ -379,7 +379,7 @@ public struct ArrayRegion
 		{
 			dir.y = -1;
 			offset = -size.x;
-			count = Mathf.Min(count, pos.y);
+			count = Mathf.Min(count, pos.y + 1);
 		}
 		else
 		{

@@ -4,11 +4,11 @@ public class AudioSourceRandomizer : MonoBehaviour
 {
 	[SerializeField]
 	[Range(-3f, 3f)]
-	private float minPitch;
+	private float minPitch = 1f;
 
 	[SerializeField]
 	[Range(-3f, 3f)]
-	private float maxPitch;
+	private float maxPitch = 1f;
 
 	[SerializeField]
 	[Range(0f, 1f)]
@@ -40,6 +40,8 @@ public class AudioSourceRandomizer : MonoBehaviour
 
 	private bool playOnAwake = true;
 
+	private Vector3 startPosition;
+
 	/// <summary>
 	/// Randomizes once in Awake so a source that plays on its own starts already varied;
 	/// playOnAwake is cleared here and the saved flag replays it in Start instead.
@@ -49,6 +51,7 @@ public class AudioSourceRandomizer : MonoBehaviour
 		audioSource = GetComponent<AudioSource>();
 		playOnAwake = audioSource.playOnAwake;
 		audioSource.playOnAwake = false;
+		startPosition = base.transform.position;
 		RandomizeAudioSource();
 	}
 
@@ -68,9 +71,9 @@ public class AudioSourceRandomizer : MonoBehaviour
 		audioSource.pitch = Random.Range(minPitch, maxPitch);
 		audioSource.volume = Random.Range(minVolume, maxVolume);
 		audioSource.panStereo = Random.Range(minPan, maxPan);
-		// The offset adds to the current position, so each call drifts the object further from
-		// where it began.
-		base.transform.position += Random.insideUnitSphere * positionRadius;
+		// The offset is taken from where the object woke, so the sound stays within the radius
+		// of its placed spot.
+		base.transform.position = startPosition + Random.insideUnitSphere * positionRadius;
 		if (audioClips != null && audioClips.Length > 0)
 		{
 			// int Random.Range excludes the upper bound, so any index from 0 to Length-1 can come

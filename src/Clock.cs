@@ -121,9 +121,9 @@ public class Clock : Widget
 
     void FlingHands(int range)
     {
-        hourHand.DOKill();
-        minuteHand.DOKill();
-        secondHand.DOKill();
+        hourHand.transform.DOKill();
+        minuteHand.transform.DOKill();
+        secondHand.transform.DOKill();
         // Random.Range with ints excludes the max, so offsets lie in [-range, range - 1] degrees
         // and are added to the current rotation.
         var one = new Vector3(UnityEngine.Random.Range(-range, range), 0f, 0f);

@@ -99,6 +99,10 @@ public class EffectsPlatform : MonoBehaviour
 				return true;
 			}
 		}
+		else if (comparisonType == PlatformComparison.Not)
+		{
+			return (targetedPlatformMask & (int)HardwareType) == 0;
+		}
 		else if ((targetedPlatformMask & (int)HardwareType) != 0)
 		{
 			return true;

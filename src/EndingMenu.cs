@@ -84,7 +84,7 @@ public class EndingMenu : MonoBehaviour
 
 	private IEnumerator EndingBloodyBaby(int endingIndex)
 	{
-		Hammer hammer = Object.FindObjectOfType<Hammer>();
+		Hammer hammer = Game.instance.hammerWidget;
 		// The hammer must be active before Reveal and PickUp.
 		hammer.gameObject.SetActive(true);
 		HammerDrawer hammerDrawerWidget = Object.FindObjectOfType<HammerDrawer>();

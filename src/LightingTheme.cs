@@ -38,8 +38,9 @@ public class LightingTheme : MonoBehaviour
 
 
     /// <summary>
-    /// Each light is registered once. A repeat call for a light already listed leaves its entry
-    /// unchanged.
+    /// Each light is registered once, and its intensity and shadow strength at that time are kept
+    /// as the values the multiplier scales. A repeat call for a light already listed leaves its
+    /// entry unchanged.
     /// </summary>
     public void SerializeLightData(Light incomingLight, float intensity, LightingThemeDynamicLight themeLight)
     {
@@ -52,6 +53,8 @@ public class LightingTheme : MonoBehaviour
         LightingThemeData data = GetDataForLight(incomingLight);
         if (data == null)
         {
+            themeLight.SerializedIntensity = incomingLight.intensity;
+            themeLight.SerializedShadowStrength = incomingLight.shadowStrength;
             data = new LightingThemeData()
             {
                 Light = incomingLight,

@@ -60,6 +60,7 @@ public class LightmapInterpolationManager : MonoBehaviour
         {
             _colorOverrideAmount = value;
             Shader.SetGlobalFloat("_ColorOverrideTransition", _colorOverrideAmount);
+            Shader.SetGlobalFloat("_SpecularOverrideTransition", _colorOverrideAmount);
         }
     }
 
@@ -146,12 +147,12 @@ public class LightmapInterpolationManager : MonoBehaviour
             DarkRoomLightingTheme.LightIntensity = 1f - _globalLightIntensity;
         }
 
-        // Unlike the updates above, this sum reads all three themes, so each must be assigned. The
-        // A and B terms use the clamped intensities read back from those themes, while the
-        // dark-room term uses 1 - GlobalLightIntensity directly.
-        RenderSettings.ambientLight = ThemeA.AmbientColor * ThemeA.LightIntensity +
-                                      ThemeB.AmbientColor * ThemeB.LightIntensity +
-                                      DarkRoomLightingTheme.AmbientColor * (1f - GlobalLightIntensity);
+        // An unassigned theme adds nothing to this sum. The A and B terms use the clamped
+        // intensities read back from those themes, while the dark-room term uses
+        // 1 - GlobalLightIntensity directly.
+        RenderSettings.ambientLight = (ThemeA ? ThemeA.AmbientColor * ThemeA.LightIntensity : Color.clear) +
+                                      (ThemeB ? ThemeB.AmbientColor * ThemeB.LightIntensity : Color.clear) +
+                                      (DarkRoomLightingTheme ? DarkRoomLightingTheme.AmbientColor * (1f - GlobalLightIntensity) : Color.clear);
 
     }
 

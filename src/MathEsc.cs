@@ -67,8 +67,7 @@ public static class MathEsc {
 	}
 
 	public static int RoundToInt(float value) {
-		// Dividing by 1e6 without rounding again truncates toward zero, so 2.7 becomes 2, not 3.
-		return (int)(Math.Round(value * RoundingPower) / 1000000);
+		return (int)Math.Round(Math.Round(value * RoundingPower) / RoundingPower);
 	}
 
 	/// <summary>

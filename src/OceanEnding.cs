@@ -65,7 +65,7 @@ public class OceanEnding : BaseEnding
 	{
 		if (!EffectsPlatform.PlatformMatch(EffectsPlatform.PlatformHardware.LowEndVR, EffectsPlatform.PlatformComparison.Equals))
 		{
-			Camera.main.depthTextureMode = DepthTextureMode.Depth;
+			Camera.main.depthTextureMode = DepthTextureMode.None;
 		}
 
 		Destroy(gameObject);

@@ -34,7 +34,8 @@ public class PoltergeistEnding : BaseEnding
         game.screenWidget.SetScreenEndingState(Ending.Poltergeist);
 
         clock = FindObjectOfType<Clock>();
-        // The clock is stopped and its hands spin freely; both are reverted later in this routine.
+        // The clock is stopped and its hands spin freely; both are reverted later in this routine,
+        // or in CleanUp.
         clock.enabled = false;
         var clockHands = FindObjectsOfType<ClockHand>();
         foreach (ClockHand ch in clockHands)
@@ -156,6 +157,12 @@ public class PoltergeistEnding : BaseEnding
 
     public override void CleanUp()
     {
+        // A restart can end the routine above before it puts the clock back.
+        clock.enabled = true;
+        foreach (ClockHand ch in FindObjectsOfType<ClockHand>())
+        {
+            ch.GetComponent<SpinObject>().enabled = false;
+        }
         Destroy(gameObject);
     }
 }

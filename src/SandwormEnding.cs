@@ -23,7 +23,7 @@ public class SandwormEnding : BaseEnding
 			MeshRenderer meshRender = waterPlane.GetComponent<MeshRenderer>();
 			// A copy so changing the shader does not touch the shared material; OnDisable destroys
 			// the copy.
-			lowEndWaterMaterial = new Material(meshRender.material);
+			lowEndWaterMaterial = new Material(meshRender.sharedMaterial);
 			lowEndWaterMaterial.shader = Shader.Find("eldee/waterLowEnd");
 			meshRender.material = lowEndWaterMaterial;
 		}
@@ -67,7 +67,7 @@ public class SandwormEnding : BaseEnding
 	{
 		if (!EffectsPlatform.PlatformMatch(EffectsPlatform.PlatformHardware.LowEndVR, EffectsPlatform.PlatformComparison.Equals))
 		{
-			Camera.main.depthTextureMode = DepthTextureMode.Depth;
+			Camera.main.depthTextureMode = DepthTextureMode.None;
 		}
 
 		// Undoes HideScene from the fade callback; sceneObjectToggler is set in Start before that.

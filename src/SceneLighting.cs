@@ -213,6 +213,8 @@ public class SceneLighting : MonoBehaviour
 
     public static void StartRedAlert(float strobeTime = 1)
     {
+        // An earlier pulse is ended first, so its handle is not lost.
+        StopRedAlert();
         float target = _instance.SetThemeToAvailableSlot(_instance.RedAlert);
 
         DOTween.To(() => _instance.lightmapInterpolation.ThemeCrossfade, x => _instance.lightmapInterpolation.ThemeCrossfade = x, target, 0.25f);

@@ -73,7 +73,7 @@ public class TouchControls : MonoBehaviour
 
                         m_tapCoordinates = new Vector3(touch.position.x, touch.position.y, Camera.main.nearClipPlane);
 
-                        if (!m_crosshair.IsGrabbed)
+                        if (m_crosshair == null || !m_crosshair.IsGrabbed)
                         {
                             float fovScale = Camera.main.fieldOfView / 60f;
                             float deltaYaw = -touch.deltaPosition.x * sensYaw * Time.unscaledDeltaTime * fovScale;

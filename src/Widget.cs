@@ -80,8 +80,10 @@ public abstract class Widget : TargetForHoldable, IManipulatable {
 
 		if (startsRevealed || animator == null) {
 			// either there is no meaningful method to restart this widget, or it is instantly restarted
+			// (a widget that starts revealed keeps the reveal set its toggler starts with)
 			mode = GetStartMode();
 			OnRestartBegin();
+			if (toggler && !startsRevealed) toggler.OnRestartEnd();
 			OnRestartEnd();
 			return false;
 		} else {

@@ -56,6 +56,7 @@ public class WordWheelWidget : Widget {
 		}
 		index = 0;
 		canSpin = true;
+		isKeyRevealed = false;
 	}
 
 	protected override void OnRevealEnd() {
@@ -72,6 +73,7 @@ public class WordWheelWidget : Widget {
 	}
 
 	public void RevealKey() {
+		isKeyRevealed = true;
 		wheelLabels.enabled = false;
 		key.gameObject.GetComponentInChildren<BoxCollider>().enabled = true;
 		key.Reveal();

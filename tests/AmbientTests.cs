@@ -51,6 +51,9 @@ public class AmbientTests : PlayingRoomTest
 		Assert.InRange(creaks.localPosition.magnitude, 0.0001f, 1);
 		var fan = Get<AudioSource>("Fan");
 		Assert.True(fan.isPlaying && !fan.playOnAwake && fan.pitch >= 0.9f && fan.pitch <= 1.1f && fan.pitch != 1f && fan.volume >= 0.8f && fan.volume < 1f);
+		var moved = Made<AudioSourceRandomizer>(("positionRadius", 0.5f), ("randomizeOnPlay", true));
+		for (int i = 0; i < 40; i++) moved.PlaySound();
+		Assert.InRange(moved.transform.position.magnitude, 0.0001f, 0.5f);
 		var hum = Get<AudioSource>("AmbientHum");
 		Assert.Equal(0, Changes(() => hum.isPlaying, 2.4f));
 		Assert.InRange(Changes(() => hum.isPlaying, 6), 3, 7);
@@ -82,7 +85,7 @@ public class AmbientTests : PlayingRoomTest
 		foreach (EffectsPlatform.PlatformComparison c in System.Enum.GetValues(typeof(EffectsPlatform.PlatformComparison)))
 			foreach (var mask in new[] { 2, 4, 5, 8 })
 				results += EffectsPlatform.PlatformMatch(mask, c) ? 1 : 0;
-		Assert.Equal("0110" + "0110" + "1110" + "1110" + "0011" + "0111", results);
+		Assert.Equal("1001" + "0110" + "1110" + "1110" + "0011" + "0111", results);
 	}
 
 	[Fact]
@@ -127,6 +130,12 @@ public class AmbientTests : PlayingRoomTest
 		Assert.True(warning.activeSelf);
 		Game.RestartScene();
 		host.Wait(1.5f);
+		Assert.False(warning.activeSelf);
+		// Without an animator the switch is revealed and restarted at once, and the light follows.
+		Object.DestroyImmediate(Get<Animator>("NukeSwitch"));
+		Get<NukeSwitch>("NukeSwitch").Reveal();
+		Assert.True(warning.activeSelf);
+		Game.RestartScene();
 		Assert.False(warning.activeSelf);
 		var broken = Host.Find("Screen/BrokenScreen");
 		Assert.False(broken.activeSelf);

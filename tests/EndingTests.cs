@@ -173,6 +173,12 @@ public class EndingTests : RoomTest
 		Assert.Contains("Achievement unlocked: ACH_SEE_NO_EVIL", log);
 		Assert.False(Get<ScreenController>("Screen").brokenMonitor.activeSelf);
 		RestartSwitch();
+		// Clearing the save restarts the room before the ghost comes: the clock runs again.
+		Play(Ending.Poltergeist, 2);
+		host.Call("EndingMenu ClearSave");
+		host.Wait(5);
+		Assert.Equal(Game.Mode.Playing, Mode);
+		Assert.True(Get<Clock>("Clock").enabled && !hand.enabled);
 		AssertNoErrors();
 	}
 

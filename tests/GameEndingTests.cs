@@ -18,6 +18,8 @@ public class GameEndingTests : RoomTest
 	void StartBloodyBaby()
 	{
 		SkipIntro();
+		// The menu's handler wakes the hammer when it is put away.
+		Game.hammerWidget.gameObject.SetActive(false);
 		host.Call("EndingMenu DoEndingBloodyBaby 0");
 		host.Wait(2);
 		Hit("BigRedButton");

@@ -168,6 +168,8 @@ public class ItemTests : RoomTest
 		Assert.Equal(WidgetMode.Unrevealed, key.mode);
 		Spin("WordWheel2", 9);
 		Assert.Equal(WidgetMode.Revealed, key.mode);
+		var holder = Get<WordWheelWidget>("WordWheel1");
+		Assert.Equal("Key_Panel_Reset", holder.GetRestartState());
 		Take<Key>(null, "Key");
 		host.Use("WordWheel1");
 		Assert.Equal(UseResult.Used, Result);
@@ -186,6 +188,7 @@ public class ItemTests : RoomTest
 		host.Key("reset");
 		host.Wait(5);
 		Assert.Equal(WidgetMode.Unrevealed, key.mode);
+		Assert.Equal("Bind_Pose", holder.GetRestartState());
 	}
 
 	[Fact]

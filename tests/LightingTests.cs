@@ -48,6 +48,7 @@ public class LightingTests : PlayingRoomTest
 		SceneLighting.FlickerLights(0.5f);
 		SceneLighting.FlashWhite();
 		Assert.Equal(1, Lm.ColorOverrideAmount);
+		Assert.Equal(1, Shader.GetGlobalFloat("_SpecularOverrideTransition"));
 		host.Wait(1.1f);
 		Assert.True(Lm.GlobalLightIntensity == 0 && Lm.ThemeCrossfade == 1 && Lm.ColorOverrideAmount == 0);
 		int calls = 0;
@@ -120,13 +121,15 @@ public class LightingTests : PlayingRoomTest
 	{
 		var theme = Theme("CampFire");
 		var light = Get<Light>("Lighting/CampFire/CampFire Light");
-		light.GetComponent<LightingThemeDynamicLight>().SerializedIntensity = 2;
 		theme.LightIntensity = 0.25f;
-		Assert.Equal(0.5f, light.intensity);
+		Assert.True(light.intensity == 0.25f && light.shadowStrength == 0.25f);
 		theme.LightIntensity = 1.4f;
-		Assert.True(theme.LightIntensity == 1 && light.intensity == 2 && light.enabled);
+		Assert.True(theme.LightIntensity == 1 && light.intensity == 1 && light.enabled);
 		theme.LightIntensity = 0;
 		Assert.False(light.enabled);
+		Lm.DarkRoomLightingTheme = null;
+		Lm.GlobalLightIntensity = 0.5f;
+		Assert.Equal(Theme("Overhead").AmbientColor * 0.5f, RenderSettings.ambientLight);
 	}
 
 	[Fact]

@@ -30,7 +30,7 @@ public class UtilityTests
 		ArrayRegion.MuxIterateAll(ArrayRegion.WithPosAndSize(V(1, 0), V(2, 2)), V(3, 2), ArrayRegion.WithSize(2), V(2, 2), (si, sp, di, dp) => cells.Add(si * 10 + di));
 		ArrayRegion.WithSize(5).IterateAxisRay(V(3, 1), V(7, 0), 9, (i, x, y) => cells.Add(i));
 		ArrayRegion.WithSize(5).IterateAxisRay(V(0, 2), V(0, -1), 9, (i, x, y) => cells.Add(i));
-		Assert.Equal(new[] { 5, 6, 9, 10, 10, 21, 42, 53, 8, 9, 10, 5 }, cells);
+		Assert.Equal(new[] { 5, 6, 9, 10, 10, 21, 42, 53, 8, 9, 10, 5, 0 }, cells);
 		Assert.Throws<InvalidOperationException>(() => ArrayRegion.MuxIterateAll(r, V(9, 9), clipped, V(9, 9), (a, b, c, d) => { }));
 		Assert.Throws<ArgumentOutOfRangeException>(() => r.IterateAxisRay(V(0, 0), V(1, 1), 1, (i, x, y) => { }));
 		Assert.False(r.Any(V(0, 9), (i, x, y) => true));
@@ -71,7 +71,7 @@ public class UtilityTests
 			MathEsc.WrapAngle180(190), MathEsc.WrapAngle180(180), MathEsc.WrapAngle360(-90) });
 		Assert.Equal(new[] { 50f, 50, 7 }, new[] { MathEsc.RemapLerp(5, 0, 10, 0, 100), MathEsc.RemapLerp(15, 0, 10, 0, 100), MathEsc.RemapLerp(3, 2, 2, 7, 9) });
 		Assert.Equal(0.123457f, MathEsc.Round(0.12345678f));
-		Assert.Equal(2, MathEsc.RoundToInt(2.7f));
+		Assert.Equal(3, MathEsc.RoundToInt(2.7f));
 		Assert.True(MathEsc.Clamp(9L, 1L, 5L) == 5 && MathEsc.Clamp(-3.0, 1.0, 5.0) == 1);
 	}
 
